@@ -1,0 +1,11 @@
+using System;
+using System.IO;
+
+namespace LegacySystem.IO{
+	public class File : System.Object{
+		
+		public File(){
+			
+		}
+	}
+}
