@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Example
+{
+	public static partial class Scenes
+	{
+		static void Garage() { Kit.MainCamera(); }
+	}
+}
