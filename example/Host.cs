@@ -16,6 +16,8 @@ namespace Example
 		public static void Start(string scene = "gamestart", string saveFolder = "save")
 		{
 			Engine.Reset(saveFolder);
+			// A new run of the program: the game's static loading flag starts clear.
+			SceneChange.inLoading = false;
 			AudioController.ResetState();
 			Unibiller.ResetState();
 			Prefabs.Register();

@@ -21,11 +21,11 @@ public class SawUpLevelSprite : UpLevelSpriteCtrl {
 		
 		// Selling refunds only the current level's price and only in championship; in story mode
 		// unequipping keeps the unlock.
+		cardata.weaponEquip=false;
 		if (Main.GetSingle ().mode == Main.CHAMPIONSHIP) {
 			
 			Main.GetSingle().PlaySoundEffect("instal",1f,1f,0f,0f);
 			
-			cardata.weaponEquip=false;
 			cardata.weaponUnlock[cardata.nowweaponLevel]=false;
 			
 			Main.GetSingle().money+=cardata.weaponLevelMoney[cardata.nowweaponLevel];
