@@ -156,8 +156,6 @@ public class SceneChange : MonoBehaviour
 		HOTween.To(loadingTileSprite,0.5f,new TweenParms().Prop("dimensions",dimensionsLimit).Prop("color",originColor));
 		
 		HOTween.To(GetComponent<tk2dSlicedSprite>(),time,new TweenParms().Prop("color",darkColor).OnComplete(Step2));
-		
-		HOTween.To(GetComponent<tk2dSlicedSprite>(),time,new TweenParms().Prop("color",lightColor).OnComplete(Step2));
 	}
 	
 	void Step1()
