@@ -30,27 +30,22 @@ namespace UnityEngine
 		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate(Object original)
+		public static Object Instantiate(Object original) { return Instantiate(original, null, Quaternion.identity); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate(original, (Vector3?)position, rotation); }
+		static Object Instantiate(Object original, Vector3? position, Quaternion rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if (src == null) return original;
 			GameObject copy = Cloner.Clone(src);
+			if (position.HasValue)
+			{
+				// Placed before its Awake, as Unity does.
+				copy.transform.position = position.Value;
+				copy.transform.rotation = rotation;
+			}
 			Engine.Wake(copy);
 			return original is Component ? copy.GetComponent(original.GetType()) : (Object)copy;
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
-			Object o = Instantiate(original);
-			GameObject go = o is Component ? ((Component)o).gameObject : (GameObject)o;
-			if (src != null)
-			{
-				// The clone's own Awake may move it; Unity places it first, so set before waking.
-				go.transform.position = position;
-				go.transform.rotation = rotation;
-			}
-			return o;
 		}
 		/// <summary>Done at the end of the frame; on a component it removes that component.</summary>
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.destroyQueue.Add(obj); }
