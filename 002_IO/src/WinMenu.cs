@@ -87,8 +87,7 @@ public class WinMenu : MonoBehaviour {
     public void Show()
     {
         Main.GetSingle().gameRunctrl.gameRunUi.ShowBlackBackdrop();
-        // The cash is granted once here. The Update display uses 4 per kill instead of 20, so the
-        // shown total can differ from the money actually added.
+        // The cash is granted once here.
         Main.GetSingle().AddMoney((int)(Main.GetSingle().gameRunctrl.gameRunUi.distan * Main.GetSingle().gameRunctrl.distancdMoney[Main.GetSingle().nowLevel] + Main.GetSingle().gameRunctrl.monsterKill * 20));
 
         // The game is paused, so every tween below uses TimeScaleIndependentUpdate or it would
@@ -170,7 +169,7 @@ public class WinMenu : MonoBehaviour {
             // metre value.
             distanceText.Text = Main.ReturnMoneytxt((int)(nowdistance  * (float)levelLength)) + " m";
             monstersKillText.Text = Main.ReturnMoneytxt(Main.GetSingle().gameRunctrl.monsterKill);
-            totalCashText.Text = Main.ReturnMoneytxt((int)(nowdistance * Main.GetSingle().gameRunctrl.distancdMoney[Main.GetSingle().nowLevel]+ Main.GetSingle().gameRunctrl.monsterKill * 4));
+            totalCashText.Text = Main.ReturnMoneytxt((int)(nowdistance * Main.GetSingle().gameRunctrl.distancdMoney[Main.GetSingle().nowLevel]+ Main.GetSingle().gameRunctrl.monsterKill * 20));
             totalScoreTextMesh.Text = score.ToString();
         } 
 	}

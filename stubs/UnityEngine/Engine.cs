@@ -206,7 +206,12 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.BeginFrame();
-			foreach (MonoBehaviour mb in Behaviours()) if (!mb.started && !mb.destroyed) { mb.started = true; CallLifecycle(mb, "Start"); }
+			// Objects made by a Start get theirs in the same pass, before the frame's physics, as in Unity.
+			for (int n = -1; n != all.Count; )
+			{
+				n = all.Count;
+				foreach (MonoBehaviour mb in Behaviours()) if (!mb.started && !mb.destroyed) { mb.started = true; CallLifecycle(mb, "Start"); }
+			}
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
 			{
