@@ -24,7 +24,7 @@ public class LevelTests
 
 	/// <summary>The physics engine's part for that many seconds: the joints carry the wheel bodies
 	/// with the car's body, and a road (when a speed is given) keeps the car level at that speed.</summary>
-	public static void Drive(float seconds, float speed = -1, Func<bool> until = null)
+	internal static void Drive(float seconds, float speed = -1, Func<bool> until = null)
 	{
 		for (int i = 0; i < seconds * 60 && (until == null || !until()); i++)
 		{

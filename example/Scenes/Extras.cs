@@ -5,7 +5,7 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		/// <summary>The level's visual helpers: background items placed at random spots.</summary>
+		/// <summary>The level's visual helpers: background items placed at random spots, and the road's path.</summary>
 		static void LevelExtras(Transform level)
 		{
 			BgItemsCtrl items = Kit.Obj("bgItems", level, 0, 6, 5).AddComponent<BgItemsCtrl>();
@@ -15,6 +15,11 @@ namespace Example
 			items.maxSize = 1.5f;
 			items.itemRangeMin = 1;
 			items.itemRangeMax = 4;
+
+			// The road's terrain path, recentred by its editor tool when the level starts.
+			dao road = Kit.Obj("terrain", level, 0, -2).AddComponent<dao>();
+			road.t = road.gameObject.AddComponent<Ferr2D_Path>();
+			road.t.pathVerts.AddRange(new[] { new Vector2(-20, 0), new Vector2(260, 0), new Vector2(260, -4), new Vector2(-20, -4) });
 		}
 
 		/// <summary>The garage's visual helpers: each car model's wheels hang from wheel colliders,
