@@ -162,12 +162,15 @@ namespace UnityEngine
 			}
 			HashSet<KeyValuePair<Collider2D, Collider2D>> now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 			Bounds[] b = new Bounds[colliders.Count];
-			for (int i = 0; i < b.Length; i++) b[i] = colliders[i].WorldBounds();
+			bool[] bodied = new bool[colliders.Count];
+			for (int i = 0; i < b.Length; i++) { b[i] = colliders[i].WorldBounds(); bodied[i] = colliders[i].attachedRigidbody != null; }
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					if (!colliders[i].isTrigger && !colliders[j].isTrigger) continue;
 					if (colliders[i].gameObject == colliders[j].gameObject) continue;
+					// As in Unity, two colliders with no body between them report nothing.
+					if (!bodied[i] && !bodied[j]) continue;
 					if (Overlap(b[i], b[j])) now.Add(new KeyValuePair<Collider2D, Collider2D>(colliders[i], colliders[j]));
 				}
 			foreach (KeyValuePair<Collider2D, Collider2D> p in now) if (!touching.Contains(p)) Tell(p, "OnTriggerEnter2D");
