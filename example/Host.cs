@@ -50,10 +50,7 @@ namespace Example
 
 		static bool Reached(GameObject go)
 		{
-			Behaviour b = (Behaviour)go.GetComponent<tk2dButton>() ?? go.GetComponent<tk2dUIItem>();
-			if (b == null || !b.enabled) return false;
-			Vector3 s = go.transform.lossyScale;
-			return s.x != 0 && s.y != 0;
+			return tk2dTouch.Reaches(go.GetComponent<tk2dButton>()) || tk2dTouch.Reaches(go.GetComponent<tk2dUIItem>());
 		}
 
 		static GameObject Need(string path)

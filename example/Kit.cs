@@ -31,7 +31,8 @@ namespace Example
 		{
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object && !(UnityEngine.Object)f.GetValue(c))) continue;
+				object set = f.GetValue(c);
+				if (set != null && !(set is UnityEngine.Object && !(UnityEngine.Object)set)) continue;
 				object v = Blank(f.FieldType, f.Name, c.transform);
 				if (v != null) f.SetValue(c, v);
 			}

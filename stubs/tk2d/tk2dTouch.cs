@@ -32,7 +32,7 @@ public static class tk2dTouch {
 		return pressed || released;
 	}
 
-	internal static bool Reaches (Behaviour b) {
+	public static bool Reaches (Behaviour b) {
 		if (b == null || !b.enabled || !b.gameObject.activeInHierarchy) return false;
 		Vector3 s = b.transform.lossyScale;
 		return s.x != 0 && s.y != 0;
