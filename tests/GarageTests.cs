@@ -84,7 +84,7 @@ public class GarageTests
 		Assert.Equal(0, Scale("rightButton"));
 		Assert.Equal(3500, main.money);
 		Assert.Equal(3500, ES2.Load<int>("cp.txt?tag=1money"));
-		Assert.Equal("$1,000", Text("engineBoardPrice"));
+		Assert.Equal("1,000", Text("engineBoardPrice"));
 		Host.Tap("engineBoard");
 		Host.Tap("mapButton");
 		Host.Wait(2);
@@ -93,7 +93,7 @@ public class GarageTests
 		Assert.Equal("carselect", Application.loadedLevelName);
 		Assert.Equal(2500, main.money);
 		Assert.Equal(1, main.carselect.nowCar.nowengineLevel);
-		Assert.Equal("$2,500", Text("engineBoardPrice"));
+		Assert.Equal("2,500", Text("engineBoardPrice"));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -109,7 +109,7 @@ public class GarageTests
 		Assert.True(main.carselect.nowCar.isUnlock);
 		Assert.True(ES2.Load<bool>("story.txt?tag=RedCarisunlock"));
 		Assert.Null(Host.Find("carLock"));
-		Assert.Equal("$1,000", Text("engineBoardPrice"));
+		Assert.Equal("1,000", Text("engineBoardPrice"));
 		Assert.Contains("money", AudioController.Played);
 
 		Host.Tap("rightButton");
@@ -137,7 +137,7 @@ public class GarageTests
 		Main main = Garage(save);
 		CarSelectSprite car = main.carselect.cars[0];
 		UpLevelSpriteCtrl[] boards = main.carselect.upList;
-		Assert.Equal("$1,000", Text("engineBoardPrice"));
+		Assert.Equal("1,000", Text("engineBoardPrice"));
 		Host.Tap("sawBoard");
 		Assert.Equal(2500, main.money);
 		Assert.Equal(new[] { true, true }, Shown(car.saws));
@@ -151,14 +151,14 @@ public class GarageTests
 
 		Host.Tap("gunBoard");
 		Assert.True(car.gun.activeSelf);
-		Assert.Equal("$900", Text("gunBoardPrice"));
+		Assert.Equal("900", Text("gunBoardPrice"));
 		Assert.Equal(new[] { true, false, false }, Shown(boards[4].levelSprites.Select(s => s.gameObject).ToArray()));
 		Host.Tap("boostBoard");
 		Assert.True(car.nos.activeSelf);
-		Assert.Equal("$600", Text("boostBoardPrice"));
+		Assert.Equal("600", Text("boostBoardPrice"));
 		Host.Tap("fuelBoard");
 		Assert.Equal(100, main.money);
-		Assert.Equal("$1,000", Text("fuelBoardPrice"));
+		Assert.Equal("1,000", Text("fuelBoardPrice"));
 		Assert.Equal(new[] { true, true, false }, Shown(boards[2].levelSprites.Select(s => s.gameObject).ToArray()));
 		Assert.Null(Object.FindObjectOfType<NeedMoreCash>());
 		Host.Tap("engineBoard");
@@ -171,7 +171,7 @@ public class GarageTests
 		main = Garage(save, sound: false);
 		Host.Tap("wheelBoard");
 		Assert.Equal(3200, main.money);
-		Assert.Equal("$1,500", Text("wheelBoardPrice"));
+		Assert.Equal("1,500", Text("wheelBoardPrice"));
 		Assert.Equal(new[] { true, true, false }, Shown(main.carselect.upList[1].levelSprites.Select(s => s.gameObject).ToArray()));
 		Assert.Empty(AudioController.Played);
 		Assert.Empty(Engine.errors);

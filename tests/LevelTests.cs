@@ -93,7 +93,9 @@ public class LevelTests
 		CarCtrl car = Car;
 		GameRunUI ui = Run.gameRunUi;
 
-		// Boost starts the run and pushes along the heading up to its cap, for its time (2 s).
+		// Boost starts the run and pushes along the heading up to its cap, for its time (2 s), once
+		// the road or the boost torque has lifted the nose.
+		car.transform.rotation = Quaternion.Euler(0, 0, 2);
 		Host.Hold("boostButton");
 		Assert.Equal(GameRunCtrl.run, Run.gameState);
 		Assert.True(car.boostOpen);
@@ -120,7 +122,7 @@ public class LevelTests
 		Assert.Equal(160, ui.speedArrow.localEulerAngles.z, 1);
 		Assert.InRange(int.Parse(Text("fuleLeftText")), (int)(car.fuel * 10), (int)(car.fuel * 10) + 1);
 		Assert.Equal("20", Text("gunnumberText"));
-		Assert.Equal(car.transform.position.x / Run.end.position.x * 20, ui.carpoint.dimensions.x, 1);
+		Assert.Equal(car.transform.position.x / Run.end.position.x * 20, ui.carpoint.dimensions.x, 0.05);
 		Drive(0.2f, 40);
 		Assert.Equal(1.1f, car.motoaudio.pitch, 3);
 		Assert.InRange(car.rigidbody2D.velocity.magnitude, 19.9f, 20f);

@@ -480,8 +480,8 @@ public class CarCtrl : MonoBehaviour {
                     rigidbody2D.AddTorque(boostTorque);
                     float eulerAngleZ = transform.eulerAngles.z;
                     // Boost thrust is applied only while the car's nose points right of vertical,
-                    // meaning z is in [0,90) or (270,360).
-                    if ((eulerAngleZ>= 0 && eulerAngleZ < 90) || (eulerAngleZ > 270 && eulerAngleZ <360))
+                    // meaning z is in (0,90) or (270,360).
+                    if ((eulerAngleZ> 0 && eulerAngleZ < 90) || (eulerAngleZ > 270 && eulerAngleZ <360))
                     {
                         addForceValue.y = Mathf.Sin(Vector3.Angle(Vector3.right,transform.right) * Mathf.Deg2Rad) * addForceValue.y;
                         rigidbody2D.AddForce(addForceValue * boostAddSpeed);

@@ -65,6 +65,11 @@ public class UpLevelSpriteCtrl : MonoBehaviour {
 	{
 		if(Main.GetSingle().carselect.nowCar.isUnlock)
 		{
+			// Only the last "$" is removed, so "$1,000" becomes "1,000".
+			int i = str.LastIndexOf("$");
+			if(i>=0){
+				str = str.Remove(i,1);
+			}
 			moneyText.Text = str;
 		}
 		else
