@@ -317,7 +317,7 @@ public class GarageTests
 		Host.Tap("shopButton");
 		Assert.True(Shop.InShow() && Object.FindObjectOfType<Shop>() != shop);
 		Host.Tap("shopBackButton");
-		Assert.Equal(4000, main.money);
+		Assert.Equal(3000, main.money);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -145,32 +145,36 @@ public class TitleTests
 	public void FinishedStoryAsksToResetFirst()
 	{
 		string save = Play.Start("gamestart");
-		Restart(save, level: Main.TotalLevelCount);
-		Host.Wait(2.5f);
-		Host.Tap("playButton");
-		Host.Tap("storyButton");
-		Host.Wait(0.6f);
+		void FinishAndTapStory()
+		{
+			Restart(save, level: Main.TotalLevelCount);
+			Host.Wait(2.5f);
+			Host.Tap("playButton");
+			Host.Tap("storyButton");
+			Host.Wait(0.6f);
+		}
+		Main.GetSingle().money = 10;
+		FinishAndTapStory();
 		Assert.Equal("gamestart", Application.loadedLevelName);
 		Assert.Equal(Vector3.one, Host.Find("ResetStoryMenu").transform.localScale);
-		Host.Tap("noButton");
-		Assert.False(Main.GetSingle().resetStory);
-		Host.Tap("storyButton");
-		Host.Wait(0.5f);
-		Assert.Equal("map", Application.loadedLevelName);
-		Assert.Equal(Main.STORY, Main.GetSingle().mode);
-
-		Main.GetSingle().money = 10;
-		Restart(save, level: Main.TotalLevelCount);
-		Host.Wait(2.5f);
-		Host.Tap("playButton");
-		Host.Tap("storyButton");
-		Host.Wait(0.6f);
 		Host.Tap("yesButton");
 		Main main = Main.GetSingle();
 		Assert.Equal(4000, main.money);
 		Assert.Equal(0, main.nowLevel);
 		Assert.Equal(new[] { true, false, false, false, false, false, false, false, false, false }, main.levelUnlock);
 		Assert.Equal(4000, ES2.Load<int>("story.txt?tag=money"));
+
+		// The wiped save asks again; No is kept, so from then on story opens the map, after a
+		// restart too.
+		FinishAndTapStory();
+		Host.Tap("noButton");
+		Assert.False(Main.GetSingle().resetStory);
+		Host.Tap("storyButton");
+		Host.Wait(0.5f);
+		Assert.Equal("map", Application.loadedLevelName);
+		Assert.Equal(Main.STORY, Main.GetSingle().mode);
+		FinishAndTapStory();
+		Assert.Equal("map", Application.loadedLevelName);
 		Assert.Empty(Engine.errors);
 	}
 

@@ -121,6 +121,8 @@ public class CarSelectCtrl : MonoBehaviour
 
     public void OnShop(tk2dButton evt)
     {
+        // Shop's back button reloads Main from the save, so what was spent here is saved first.
+        SaveAllData();
         Shop.Show();
     }
 

@@ -48,5 +48,6 @@ public class ResetStoryMenu : MonoBehaviour {
 
 		// Only "no" clears resetStory.
 		Main.GetSingle ().resetStory = false;
+		ES2.Save (false, "starGrade.txt?tag=resetStory");
 	}
 }
