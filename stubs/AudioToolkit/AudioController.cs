@@ -8,15 +8,12 @@ using UnityEngine;
 /// <summary>The playing sound: its AudioSource is the inherited .audio.</summary>
 public class AudioObject : MonoBehaviour
 {
-	public string audioID;
 }
 
 public static class AudioController
 {
 	/// <summary>Every id given to Play that played, in order.</summary>
 	public static readonly List<string> Played = new List<string>();
-	/// <summary>Every id given to PlayMusic, in order.</summary>
-	public static readonly List<string> PlayedMusic = new List<string>();
 	/// <summary>The music running now; null when stopped.</summary>
 	public static string CurrentMusic { get; private set; }
 	static readonly HashSet<string> playing = new HashSet<string>();
@@ -32,7 +29,6 @@ public static class AudioController
 	public static void ResetState()
 	{
 		Played.Clear();
-		PlayedMusic.Clear();
 		CurrentMusic = null;
 		playing.Clear();
 		foreach (AudioObject o in objects.Values) if (o) Object.Destroy(o.gameObject);
@@ -70,7 +66,6 @@ public static class AudioController
 		StopMusic();
 		AudioObject o = Sound(audioID, volume, 0);
 		o.audio.loop = true;
-		PlayedMusic.Add(audioID);
 		CurrentMusic = audioID;
 		return o;
 	}
@@ -90,7 +85,6 @@ public static class AudioController
 			Object.DontDestroyOnLoad(go);
 			go.AddComponent<AudioSource>();
 			o = go.AddComponent<AudioObject>();
-			o.audioID = audioID;
 			objects[audioID] = o;
 		}
 		AudioSource s = o.audio;

@@ -32,7 +32,6 @@ public static class ES2
 	{
 		string[] e = Entry(path);
 		if (e[1] == "null") return default(T);
-		if (typeof(T).IsArray) return (T)(object)ToArray(e, typeof(T).GetElementType(), path);
 		if (e[1].EndsWith("[]")) throw new InvalidCastException("ES2: " + path + " holds an array; use LoadArray.");
 		return (T)Convert.ChangeType(Value(e[2], e[1]), typeof(T), inv);
 	}
@@ -51,24 +50,18 @@ public static class ES2
 		return tag == null ? File.Exists(file) : Find(Lines(file), tag) >= 0;
 	}
 
-	/// <summary>Deletes the file, or with ?tag= only that tag.</summary>
+	/// <summary>Deletes the whole file.</summary>
 	public static void Delete(string path)
 	{
 		string file, tag;
 		Split(path, out file, out tag);
-		if (tag == null) { if (File.Exists(file)) File.Delete(file); return; }
-		List<string> lines = Lines(file);
-		int i = Find(lines, tag);
-		if (i >= 0) { lines.RemoveAt(i); Write(file, lines); }
+		if (File.Exists(file)) File.Delete(file);
 	}
 
 	static void Split(string path, out string file, out string tag)
 	{
-		tag = null;
-		int q = path.IndexOf('?');
-		if (q >= 0)
-			foreach (string kv in path.Substring(q + 1).Split('&'))
-				if (kv.StartsWith("tag=")) tag = kv.Substring(4);
+		int q = path.IndexOf("?tag=");
+		tag = q < 0 ? null : path.Substring(q + 5);
 		file = Path.Combine(Application.persistentDataPath, q < 0 ? path : path.Substring(0, q));
 	}
 

@@ -14,8 +14,8 @@ namespace Holoville.HOTween
 {
 	// EaseOutQuad is the default ease of a tween.
 	public enum EaseType { Linear, EaseOutQuad, EaseInExpo, EaseOutExpo, EaseInBack, EaseOutBack }
-	// Yoyo plays the way back as the way out in reverse; YoyoInverse eases the way back like the way out.
-	public enum LoopType { Restart, Yoyo, YoyoInverse }
+	// YoyoInverse eases the way back like the way out.
+	public enum LoopType { Restart, YoyoInverse }
 	// Update follows Time.timeScale; TimeScaleIndependentUpdate runs on real time, also while paused.
 	public enum UpdateType { Update, TimeScaleIndependentUpdate }
 
@@ -215,7 +215,7 @@ namespace Holoville.HOTween
 		float Position(int n, float f)
 		{
 			if (n % 2 == 0 || p.loopType == LoopType.Restart) return Ease(f);
-			return p.loopType == LoopType.Yoyo ? Ease(1 - f) : 1 - Ease(f);
+			return 1 - Ease(f);
 		}
 
 		float Ease(float t)

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 60f;
 		internal static List<GameObject> all = new List<GameObject>();
 		internal static List<Object> destroyQueue = new List<Object>();
-		internal static List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
 		internal static bool buildingPrefab, buildingScene;
 		/// <summary>Exceptions thrown by scripts since the last reset.</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
@@ -34,7 +33,6 @@ namespace UnityEngine
 			foreach (GameObject go in all) foreach (Component c in go.components) c.destroyed = true;
 			all.Clear();
 			destroyQueue.Clear();
-			delayedDestroys.Clear();
 			errors.Clear();
 			scenes.Clear();
 			prefabs.Clear();
@@ -248,8 +246,6 @@ namespace UnityEngine
 
 		static void EndFrame()
 		{
-			foreach (KeyValuePair<Object, float> d in delayedDestroys.ToArray())
-				if (Time.time >= d.Value) { delayedDestroys.Remove(d); destroyQueue.Add(d.Key); }
 			while (destroyQueue.Count > 0)
 			{
 				Object[] q = destroyQueue.ToArray();
@@ -278,7 +274,6 @@ namespace UnityEngine
 		static float scale = 1, frameDelta;
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
 		internal static bool inFixedStep;
@@ -332,24 +327,23 @@ namespace UnityEngine
 		public static Object Load(string path) { return Engine.LoadPrefab(path); }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { Escape }
 
 	/// <summary>A device stand-in: the host sets what the player does for the next frame.</summary>
 	public static class Input
 	{
 		static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		static HashSet<string> guiClicks = new HashSet<string>();
-		static bool mouseDown;
 		internal static bool inGui;
 		public static Vector3 acceleration;
 		public static Vector3 mousePosition;
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return mouseDown && button == 0; }
+		/// <summary>No step presses the mouse: MovieCtrl's tap-to-skip is unreachable in the game.</summary>
+		public static bool GetMouseButtonDown(int button) { return false; }
 		public static void ReleaseKey(KeyCode key) { keysUp.Add(key); }
-		public static void PressMouse() { mouseDown = true; }
 		public static void ClickGui(string label) { guiClicks.Add(label); }
 		internal static bool GuiClicked(string label) { return inGui && guiClicks.Contains(label); }
-		internal static void EndFrame() { keysUp.Clear(); guiClicks.Clear(); mouseDown = false; }
+		internal static void EndFrame() { keysUp.Clear(); guiClicks.Clear(); }
 		internal static void Reset() { EndFrame(); acceleration = Vector3.zero; mousePosition = Vector3.zero; }
 	}
 
@@ -358,12 +352,11 @@ namespace UnityEngine
 		public static bool Button(string label) { return Input.GuiClicked(label); }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput, Hidden }
 
 	public static class Handheld
 	{
 		public static string lastMovie;
-		public static void PlayFullScreenMovie(string path) { lastMovie = path; }
 		public static void PlayFullScreenMovie(string path, Color bg, FullScreenMovieControlMode mode) { lastMovie = path; }
 	}
 
@@ -388,13 +381,11 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, string> kv in values) lines.Add(kv.Key + "=" + kv.Value);
 			File.WriteAllLines(FilePath, lines);
 		}
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string def) { string v; return values.TryGetValue(key, out v) ? v : def; }
 		public static void SetString(string key, string v) { values[key] = v; Save(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int def) { string v; return values.TryGetValue(key, out v) ? int.Parse(v) : def; }
 		public static void SetInt(string key, int v) { SetString(key, v.ToString()); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 	}
 
 	public static class Debug

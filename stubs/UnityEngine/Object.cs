@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && IsNull(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public int GetInstanceID() { return GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return Instantiate(original, null, Quaternion.identity); }
@@ -49,7 +48,6 @@ namespace UnityEngine
 		}
 		/// <summary>Done at the end of the frame; on a component it removes that component.</summary>
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.destroyQueue.Add(obj); }
-		public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else Engine.delayedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -83,7 +81,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy
 		{
 			get
@@ -100,7 +97,6 @@ namespace UnityEngine
 			if (!was && activeInHierarchy) Engine.Wake(this, true);
 			else if (was && !activeInHierarchy) Engine.Sleep(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -140,9 +136,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the method on every component that has one, public or private.</summary>
-		public void SendMessage(string methodName) { Send(methodName, null, false); }
-		public void SendMessage(string methodName, object value) { Send(methodName, value, true); }
-		internal void Send(string methodName, object value, bool hasValue)
+		public void SendMessage(string methodName)
 		{
 			bool found = false;
 			foreach (Component c in components.ToArray())
@@ -151,7 +145,7 @@ namespace UnityEngine
 				MethodInfo m = Engine.FindMethod(c.GetType(), methodName);
 				if (m == null) continue;
 				found = true;
-				Engine.Call(c, m, hasValue ? new object[] { value } : null);
+				Engine.Call(c, m, null);
 			}
 			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
@@ -160,11 +154,6 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Engine.Live()) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
@@ -197,8 +186,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return gameObjectField.tag == t; }
 		public Rigidbody2D rigidbody2D { get { return gameObjectField.rigidbody2D; } }
 		public Collider2D collider2D { get { return gameObjectField.collider2D; } }
 		public Renderer renderer { get { return gameObjectField.renderer; } }
@@ -232,20 +219,11 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Coroutine co = new Coroutine(routine, this);
+			Coroutine co = new Coroutine(routine);
 			coroutines.Add(co);
 			co.Advance();
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null)); }
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Engine.Call(this, Engine.FindMethod(GetType(), methodName), null);
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -254,35 +232,21 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	/// <summary>Runs on the frame loop after Update; WaitForSeconds counts scaled time.</summary>
 	public class Coroutine : YieldInstruction
 	{
-		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly MonoBehaviour owner;
+		readonly IEnumerator routine;
 		internal bool done;
 		float waitUntil = -1;
-		Coroutine waitFor;
-		internal Coroutine(IEnumerator routine, MonoBehaviour owner) { stack.Push(routine); this.owner = owner; }
+		internal Coroutine(IEnumerator routine) { this.routine = routine; }
 		internal void Advance()
 		{
 			if (done) return;
 			if (waitUntil >= 0 && Time.time < waitUntil) return;
-			if (waitFor != null && !waitFor.done) return;
 			waitUntil = -1;
-			waitFor = null;
-			while (stack.Count > 0)
-			{
-				IEnumerator top = stack.Peek();
-				if (!top.MoveNext()) { stack.Pop(); continue; }
-				object y = top.Current;
-				if (y is WaitForSeconds) waitUntil = Time.time + ((WaitForSeconds)y).seconds;
-				else if (y is Coroutine) waitFor = (Coroutine)y;
-				else if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
-				return;
-			}
-			done = true;
+			if (!routine.MoveNext()) { done = true; return; }
+			if (routine.Current is WaitForSeconds) waitUntil = Time.time + ((WaitForSeconds)routine.Current).seconds;
 		}
 	}
 

@@ -7,14 +7,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
 		public float angularVelocity, mass = 1, drag, angularDrag = 0.05f, gravityScale = 1;
 		public bool isKinematic, fixedAngle;
-		public Vector2 centerOfMass;
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
@@ -22,8 +20,6 @@ namespace UnityEngine
 			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
 		}
 		public void AddTorque(float torque) { if (!isKinematic) angularVelocity += torque / mass * Time.fixedDeltaTime * Mathf.Rad2Deg; }
-		public void AddTorque(float torque, ForceMode2D mode) { if (!isKinematic) angularVelocity += (mode == ForceMode2D.Impulse ? torque / mass : torque / mass * Time.fixedDeltaTime) * Mathf.Rad2Deg; }
-		public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForce(force); }
 		internal void Step(float dt)
 		{
 			if (isKinematic) return;
@@ -90,14 +86,8 @@ namespace UnityEngine
 		List<Vector2[]> paths = new List<Vector2[]> { new Vector2[0] };
 		public int pathCount { get { return paths.Count; } set { while (paths.Count < value) paths.Add(new Vector2[0]); } }
 		public Vector2[] points { get { return paths[0]; } set { paths[0] = value; } }
-		public Vector2[] GetPath(int i) { return paths[i]; }
 		public void SetPath(int i, Vector2[] pts) { pathCount = i + 1; paths[i] = pts; }
 		internal override Bounds WorldBounds() { return BoxCollider2D.Around(transform, points); }
-	}
-
-	public struct ContactPoint2D
-	{
-		public Vector2 point, normal;
 	}
 
 	/// <summary>A contact as the physics engine would report it; made by the host or a test.</summary>
@@ -106,7 +96,6 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public Collider2D collider;
 		public Vector2 relativeVelocity;
-		public ContactPoint2D[] contacts = new ContactPoint2D[0];
 		public Collision2D() { }
 		public Collision2D(Collider2D other, Vector2 relativeVelocity) { collider = other; gameObject = other.gameObject; this.relativeVelocity = relativeVelocity; }
 		public Rigidbody2D rigidbody { get { return gameObject.rigidbody2D; } }
@@ -131,7 +120,6 @@ namespace UnityEngine
 		public bool useLimits, useMotor;
 		public JointAngleLimits2D limits;
 		public JointMotor2D motor;
-		public float jointAngle { get { return transform.localEulerAngles.z; } }
 	}
 	public class SpringJoint2D : AnchoredJoint2D
 	{
@@ -139,7 +127,6 @@ namespace UnityEngine
 	}
 	public class SliderJoint2D : AnchoredJoint2D
 	{
-		public float angle;
 		public bool useLimits, useMotor;
 		public JointTranslationLimits2D limits;
 		public JointMotor2D motor;
@@ -202,14 +189,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1, drag, angularDrag = 0.05f;
-		public bool isKinematic, useGravity = true;
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (isKinematic) return;
-			velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force / mass * Time.fixedDeltaTime;
-		}
-		public void AddExplosionForce(float force, Vector3 position, float radius) { AddForce((transform.position - position).normalized * force); }
+		public bool isKinematic;
 	}
 	public class Collider : Component
 	{
@@ -230,16 +210,7 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 	}
 	public struct JointSpring { public float spring, damper, targetPosition; }
-	public struct JointLimits { public float min, max; }
-	public class HingeJoint : Component
-	{
-		public Rigidbody connectedBody;
-		public Vector3 anchor, axis, connectedAnchor;
-		public bool useLimits, useSpring;
-		public JointLimits limits;
-		public JointSpring spring;
-		public float breakForce = Mathf.Infinity;
-	}
+	public class HingeJoint : Component { }
 	public class WheelCollider : Collider
 	{
 		public float radius = 0.5f, suspensionDistance = 0.3f, mass = 1;

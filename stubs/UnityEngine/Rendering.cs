@@ -4,9 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object { public int width = 1, height = 1; }
+	public class Texture : Object { }
 	public class Texture2D : Texture { }
-	public class Shader : Object { }
 
 	public class Material : Object
 	{
@@ -14,12 +13,9 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public Material() { }
-		public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public float GetFloat(string property) { float v; floats.TryGetValue(property, out v); return v; }
 		public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
-		public Vector2 GetTextureOffset(string property) { return mainTextureOffset; }
 	}
 
 	public class Mesh : Object { public Bounds bounds; }
@@ -57,8 +53,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float aspect = 1.5f, orthographicSize = 5, fieldOfView = 60;
-		public bool orthographic = true;
+		public float aspect = 1.5f;
 		public static Camera main
 		{
 			get
@@ -69,10 +64,9 @@ namespace UnityEngine
 		}
 		/// <summary>Screen pixels map to world units one to one, offset by the camera's position.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return new Vector3(transform.position.x + p.x, transform.position.y + p.y, transform.position.z + p.z); }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p - transform.position; }
 	}
 
-	public class Projector : Behaviour { public float aspectRatio = 1, orthographicSize = 1, fieldOfView = 60; public Material material; }
+	public class Projector : Behaviour { public float aspectRatio = 1; }
 	public class GUIText : Behaviour { public string text = ""; }
 
 	public class AudioClip : Object
@@ -87,55 +81,36 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1, volume = 1, time;
-		public bool loop, mute, playOnAwake;
+		public bool loop;
 		[System.NonSerialized] float endTime = -1;
 		[System.NonSerialized] public int playCount;
 		public bool isPlaying { get { return endTime >= 0 && (loop || Time.time < endTime); } }
 		public void Play() { playCount++; endTime = Time.time + (clip != null ? clip.length : 0); }
-		public void Play(ulong delay) { Play(); }
-		public void PlayOneShot(AudioClip c) { playCount++; }
 		public void Stop() { endTime = -1; }
-		public void Pause() { endTime = -1; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool enableEmission = true, loop = true, playOnAwake = true;
 		public int maxParticles = 1000;
-		public float time, emissionRate = 10, startSpeed = 5, startSize = 1, startLifetime = 5, duration = 5, playbackSpeed = 1;
-		public Color startColor = Color.white;
+		public float time, startSize = 1, startLifetime = 5;
 		[System.NonSerialized] public int emitted;
 		[System.NonSerialized] bool playing;
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 		public void Play() { playing = true; }
-		public void Play(bool withChildren) { playing = true; }
 		public void Stop() { playing = false; }
-		public void Stop(bool withChildren) { playing = false; }
-		public void Clear() { }
 		public void Emit(int count) { emitted += count; }
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true, useWorldSpace = true;
-		public float minEmission, maxEmission;
-		[System.NonSerialized] public int emitted;
-		public void Emit() { emitted++; }
-		public void Emit(int count) { emitted += count; }
-		public void ClearParticles() { }
 	}
 
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
 		[System.NonSerialized] public string currentState;
-		[System.NonSerialized] public List<string> triggers = new List<string>();
 		public void Play(string stateName) { currentState = stateName; }
-		public void Play(string stateName, int layer) { currentState = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
-		public void SetTrigger(string name) { triggers.Add(name); }
-		public void SetBool(string name, bool value) { }
-		public void SetFloat(string name, float value) { }
+		public void SetTrigger(string name) { }
 	}
 }

@@ -3,7 +3,6 @@
 using UnityEngine;
 
 public abstract class tk2dBaseSprite : MonoBehaviour {
-	[SerializeField] tk2dSpriteCollectionData collection;
 	[SerializeField] int _spriteId = 0;
 	[SerializeField] string _spriteName;
 	[SerializeField] Color _color = Color.white;
@@ -12,11 +11,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 
 	protected virtual void Awake () {
 		Build();
-	}
-
-	public tk2dSpriteCollectionData Collection {
-		get { return collection; }
-		set { collection = value; if (collection != null) _spriteName = collection.GetDefinition(_spriteId).name; Build(); }
 	}
 
 	public Color color {
@@ -36,10 +30,9 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 
 	public string spriteName { get { return _spriteName; } }
 
-	// Without a collection: the recorded name and a 1x1 size.
+	// The recorded name and a 1x1 size.
 	public tk2dSpriteDefinition CurrentSprite {
 		get {
-			if (collection != null) return collection.GetDefinition(_spriteId);
 			tk2dSpriteDefinition def = new tk2dSpriteDefinition();
 			def.name = _spriteName;
 			return def;
@@ -48,27 +41,21 @@ public abstract class tk2dBaseSprite : MonoBehaviour {
 
 	public bool SetSprite (int newSpriteId) {
 		_spriteId = newSpriteId;
-		_spriteName = collection != null ? collection.GetDefinition(newSpriteId).name : null;
+		_spriteName = null;
 		Build();
-		return collection == null || collection.IsValidSpriteId(newSpriteId);
+		return true;
 	}
 
-	// With a collection an unknown name changes nothing and returns false; without one the
-	// name is only recorded (spriteId becomes -1).
+	// The name is only recorded (spriteId becomes -1).
 	public bool SetSprite (string newSpriteName) {
-		if (collection == null) {
-			_spriteName = newSpriteName;
-			_spriteId = -1;
-			Build();
-			return true;
-		}
-		int id = collection.GetSpriteIdByName(newSpriteName);
-		if (id < 0) return false;
-		return SetSprite(id);
+		_spriteName = newSpriteName;
+		_spriteId = -1;
+		Build();
+		return true;
 	}
 
+	// The collection holds no sprites (see tk2dSpriteCollectionData): the name is only recorded.
 	public bool SetSprite (tk2dSpriteCollectionData newCollection, string newSpriteName) {
-		collection = newCollection;
 		return SetSprite(newSpriteName);
 	}
 

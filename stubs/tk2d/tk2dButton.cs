@@ -13,8 +13,6 @@ public class tk2dButton : MonoBehaviour {
 	public string messageName = "";
 
 	[System.NonSerialized] bool held;
-	// True between a press and its release.
-	public bool IsPressed { get { return held; } }
 
 	internal void TouchDown () {
 		if (held) return;

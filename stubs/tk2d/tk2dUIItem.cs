@@ -1,12 +1,11 @@
 // Replacement for 2D Toolkit's tk2dUIItem: a touchable item that reports IsPressed and sends
-// down / up / click messages to sendMessageTarget. Touches come from tk2dTouch.
+// down / up messages to sendMessageTarget. Touches come from tk2dTouch.
 using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour {
 	public GameObject sendMessageTarget;
 	public string SendMessageOnDownMethodName = "";
 	public string SendMessageOnUpMethodName = "";
-	public string SendMessageOnClickMethodName = "";
 
 	[System.NonSerialized] bool held;
 	public bool IsPressed { get { return held; } }
@@ -23,7 +22,6 @@ public class tk2dUIItem : MonoBehaviour {
 		held = false;
 		if (!reached) return false;
 		tk2dTouch.Send(sendMessageTarget, SendMessageOnUpMethodName);
-		tk2dTouch.Send(sendMessageTarget, SendMessageOnClickMethodName);
 		return true;
 	}
 }
