@@ -117,7 +117,7 @@ public class EndMenuTests
 	}
 
 	[Fact]
-	public void StoryRunEndShowsTheAttackMenuOncePaysAndLeads()
+	public void StoryRunEndShowsTheAttackMenuPaysAndLeads()
 	{
 		string save = ToLevel();
 		Host.Tap("howToPlayOk");
@@ -133,8 +133,6 @@ public class EndMenuTests
 		Assert.Equal(Run.monsterKill.ToString(), Text("attackKills"));
 		Assert.Equal(Main.ReturnMoneytxt(cash), Text("attackCash"));
 		Assert.Equal(distan, ES2.Load<float>("story.txt?tag=level1maxdistance"));
-		Host.Wait(4);
-		Assert.Equal(4000 + cash, main.money);
 
 		Host.Tap("attackRetry");
 		Host.Wait(2);

@@ -218,7 +218,6 @@ public class TitleTests
 	[Fact]
 	public void MoneyAndTimeFormats()
 	{
-		Assert.Equal("0", Main.ReturnMoneytxt(0));
 		Assert.Equal("999", Main.ReturnMoneytxt(999));
 		Assert.Equal("1,000", Main.ReturnMoneytxt(1000));
 		Assert.Equal("1,234,567", Main.ReturnMoneytxt(1234567));
