@@ -263,7 +263,7 @@ public class LevelTests
 		Assert.All(mine, b => Assert.True(b.activeSelf));
 
 		CarData d = Main.GetSingle().nowcarData;
-		foreach (int tier in new[] { 0, 2 })
+		for (int tier = 0; tier < 3; tier++)
 		{
 			d.nowgasLevel = d.nowengineLevel = d.nowwheelLevel = d.nowboostLevel = d.nowgunLevel = tier;
 			d.weaponEquip = tier > 0;
@@ -274,7 +274,7 @@ public class LevelTests
 			Assert.Equal(20 + 10 * tier, Car.gunNumber);
 			Assert.Equal(30f + 10 * tier, Car.moto);
 			Assert.Equal(-3000f - 500 * tier, Car.speed);
-			Assert.Equal(tier == 0 ? 0.5f : 1f, Car.wheelFriction);
+			Assert.Equal(new[] { 0.5f, 0.75f, 1f }[tier], Car.wheelFriction);
 			Assert.Equal(2f + tier, Car.boostTime);
 			Assert.Equal(4f, Car.maxBooster);
 		}
