@@ -90,7 +90,10 @@ namespace Example
 			range.size = new Vector2(16, 6);
 			range.center = new Vector2(8, 0);
 			GunCtrl2 gun = go.AddComponent<GunCtrl2>();
-			gun.loadTran = Kit.Obj("loader", go.transform).transform;
+			// The launcher's art is at a twentieth of the gun's scale: the loader's firing pose lands at its mouth.
+			Transform launcher = Kit.Obj("launcher", go.transform).transform;
+			launcher.localScale = new Vector3(0.05f, 0.05f, 1);
+			gun.loadTran = Kit.Obj("loader", launcher).transform;
 			GameObject rocket = new GameObject("rocket");
 			rocket.layer = 12;
 			rocket.AddComponent<Rigidbody2D>().gravityScale = 0;

@@ -31,6 +31,7 @@ namespace Example
 			SceneChange sc = Kit.Fill(go.AddComponent<SceneChange>());
 			sc.points = Kit.Many<tk2dSprite>("point", go.transform, 3);
 			sc.dimensionsLimit = new Vector2(400, 20);
+			sc.dimensionsVector = new Vector2(0, 20);
 			sc.maskPositionLimit = new Vector2(-100, 100);
 			sc.stateInterval = 0.2f;
 			return go;

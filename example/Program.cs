@@ -26,7 +26,8 @@ namespace Example
 			{
 				if (Application.isQuitting) break;
 				Console.WriteLine("> " + step);
-				Host.Do(step);
+				try { Host.Do(step); }
+				catch (ArgumentException e) { Console.WriteLine(e.Message); }
 				Console.Write(Host.Describe());
 			}
 			if (Application.isQuitting) Console.WriteLine("quit");

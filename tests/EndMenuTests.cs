@@ -141,8 +141,13 @@ public class EndMenuTests
 		Assert.Equal("level1", Application.loadedLevelName);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(distan, Run.maxdistan);
+		// This time the car rolls back behind the start and stalls: 0 m, and only the kills pay.
 		Host.Hold("accelerateButton");
-		Host.Wait(5.7f);
+		Car.rigidbody2D.velocity = new Vector2(-20, 0);
+		Drive(0.5f);
+		Drive(5.2f, 0);
+		Assert.Equal(new[] { "0 m", (Run.monsterKill * 20).ToString() }, new[] { Text("attackDistance"), Text("attackCash") });
+		Assert.Equal(4000 + cash + Run.monsterKill * 20, main.money);
 		Host.Tap("attackGarage");
 		Host.Wait(2);
 		Assert.Equal("carselect", Application.loadedLevelName);

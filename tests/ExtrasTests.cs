@@ -104,6 +104,11 @@ public class ExtrasTests
 		Assert.Contains(game.moneyList, c => c.GetComponent<MiniGameMoney>().money.transform.localScale == Vector3.zero);
 		Host.Wait(4);
 		Assert.Equal(new[] { 50f, 18f }, new[] { game.carSpeed, car.position.y });
+		// A zombie was just hit: the spawn list holds no destroyed object, and its ragdoll flies 20 faster than the car.
+		Assert.All(game.dollList, z => Assert.True(z));
+		Doll doll = Object.FindObjectOfType<Doll>();
+		Assert.Equal(70, doll.bodyList[0].rigidbody2D.velocity.x);
+		Assert.Null(doll.bodyList[1].GetComponent<HingeJoint2D>());
 		Host.Tilt(1);
 		Host.Wait(2);
 		Assert.Equal(42, car.position.y);
@@ -119,9 +124,6 @@ public class ExtrasTests
 		Assert.Equal(10 * (coins + zombies), game.money);
 		Assert.True(game.eatPar.isPlaying);
 		Assert.Equal(21, Engine.Objects().Count(o => o.GetComponent<MiniGameMoney>() != null));
-		Doll doll = Object.FindObjectOfType<Doll>();
-		Assert.True(doll.bodyList[0].transform.position.x > car.position.x + 20);
-		Assert.Null(doll.bodyList[1].GetComponent<HingeJoint2D>());
 
 		Host.Wait(1);
 		Assert.Equal("Bonus:$" + Main.ReturnMoneytxt(game.money), game.bonustxt.Text);

@@ -118,6 +118,7 @@ public class MapTests
 			if (sc.loadingProcess != null)
 			{
 				Assert.Equal((int)(200 + 200 * sc.processPercent), (int)sc.loadingTileSprite.dimensions.x);
+				Assert.Equal(20, sc.loadingTileSprite.dimensions.y);
 				widths.Add((int)sc.loadingTileSprite.dimensions.x);
 			}
 			survived |= Application.loadedLevelName == "carselect";
@@ -181,8 +182,10 @@ public class MapTests
 		Assert.Equal("music", AudioController.CurrentMusic);
 		Assert.Contains("showseal", AudioController.Played);
 		Host.Tap("okButton");
+		Host.Tap("okButton");
 		while (Application.loadedLevelName != "end") Host.Wait(Engine.FrameTime);
 		Host.Wait(4.9f);
+		Assert.Null(GameObject.Find("changepage(Clone)"));
 		Assert.Equal(new[] { "shake", "showmonstor", "end" }, AudioController.Played.Skip(AudioController.Played.IndexOf("shake")));
 		Assert.True(AudioController.IsPlaying("shake"));
 		Host.Wait(0.2f);

@@ -128,6 +128,7 @@ public class ObstacleTests
 		Connector link = doll.GetComponentInChildren<Connector>();
 		Assert.Same(Car.rigidbody2D, link.carhinge.connectedBody);
 		Assert.Same(doll.fixBodyList[0].rigidbody2D, link.zombiehinge.connectedBody);
+		Assert.InRange(link.carhinge.connectedAnchor.magnitude, 0, 5);
 		Assert.InRange(doll.bodyList[1].GetComponent<JointCtrl>().sameSpeedWitchCar, 0.01f, 0.5f);
 
 		// The connector lets go after 6 to 15 seconds.
@@ -354,20 +355,21 @@ public class ObstacleTests
 
 		// The walker enters the launcher's range: a rocket at the car's speed plus (30, 5).
 		GameObject rocket = null;
+		Transform target = One("zombie").transform;
 		DriveUntil(() => (rocket = Rocket()) != null);
 		Assert.Equal(Car.rigidbody2D.velocity + new Vector2(30, 5), rocket.rigidbody2D.velocity);
 		Assert.Equal(ammo - 1, Car.gunNumber);
-		// It flies past the zombie on the roof and goes off there.
-		Zombie roof = One("roofZombie").GetComponent<Zombie>();
+		// It starts at the launcher's mouth, hits the walker and goes off there.
+		Assert.InRange(Vector3.Distance(Car.gun.transform.position, rocket.transform.position), 0, 1);
 		DriveUntil(() => !rocket);
-		Assert.InRange(Vector3.Distance(roof.transform.position, rocket.transform.position), 0, 5);
+		Assert.InRange(Vector3.Distance(target.position, rocket.transform.position), 0, 5);
 		Assert.True(All("dangercan").Exists(g => g.GetComponent<DangerCan>().exploder.exploded));
 		Assert.Contains("explo", AudioController.Played);
 
 		// The 3D walker enters too, within the delay (1 s): no second rocket until later.
 		Transform walker = One("zombie3d").transform;
-		Host.Wait(0.3f);
-		Assert.True(walker.position.x - Car.transform.position.x < 16);
+		DriveUntil(() => walker.position.x - Car.transform.position.x < 16);
+		Host.Wait(0.2f);
 		Assert.Null(Rocket());
 		DriveUntil(() => (rocket = Rocket()) != null);
 		Assert.Equal(ammo - 2, Car.gunNumber);

@@ -41,7 +41,7 @@ public class AttackCompleteMenu : MonoBehaviour {
 			.UpdateType (UpdateType.TimeScaleIndependentUpdate));
 
 		// Same best-distance record as WinMenu.StartShow, per scene name.
-		float distan = ctrl.gameRunUi.distan;
+		float distan = Mathf.Clamp01 (ctrl.gameRunUi.distan);
 		if (distan > ctrl.maxdistan) {
 			ES2.Save (Mathf.Clamp01 (distan), "story.txt?tag=" + Application.loadedLevelName + "maxdistance");
 		}

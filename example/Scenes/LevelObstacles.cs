@@ -75,7 +75,7 @@ namespace Example
 				d.bodyList[i] = b;
 			}
 			d.fixBodyList = d.bodyList;
-			d.connectPoint = Kit.Obj("connectPoint", d.transform, 0, -1).transform;
+			d.connectPoint = Kit.Obj("connectPoint", d.bodyList[0].transform).transform;
 			d.crashover = new PhysicsMaterial2D("crashover");
 			d.connect = Kit.Obj("connector", parent).AddComponent<Connector>();
 			d.connect.zombiehinge = d.connect.gameObject.AddComponent<HingeJoint2D>();

@@ -72,6 +72,7 @@ namespace Example
 		static GameObject MiniGameCoin()
 		{
 			GameObject go = new GameObject("Money");
+			go.AddComponent<Rigidbody2D>().gravityScale = 0;
 			go.AddComponent<BoxCollider2D>().isTrigger = true;
 			go.AddComponent<MiniGameMoney>().money = Kit.Obj("coin", go.transform);
 			go.GetComponent<MiniGameMoney>().money.AddComponent<tk2dSprite>();
@@ -80,13 +81,15 @@ namespace Example
 
 		static GameObject MiniGameZombieTemplate()
 		{
-			GameObject go = new GameObject("zombie");
+			// An empty root: the zombie parents its ragdoll to it when hit.
+			GameObject root = new GameObject("zombie"), go = Kit.Obj("body", root.transform);
+			go.AddComponent<Rigidbody2D>().gravityScale = 0;
 			go.AddComponent<BoxCollider2D>().isTrigger = true;
 			MiniGameZombie z = go.AddComponent<MiniGameZombie>();
 			z.ani = go.AddComponent<Animator>();
 			z.shadow = Kit.Obj("shadow", go.transform, 0, -1).AddComponent<tk2dSprite>();
 			z.doll = Prefab("MiniGame/Doll", MiniGameDoll);
-			return go;
+			return root;
 		}
 
 		static GameObject MiniGameDoll()

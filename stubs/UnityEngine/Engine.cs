@@ -322,6 +322,8 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			if (!Engine.HasScene(name)) throw new ArgumentException("Unknown scene: " + name);
+			// As in Unity, a request still running ends as done; the later scene wins.
+			if (Engine.pendingAsync != null) { Engine.pendingAsync.progress = 1; Engine.pendingAsync.isDone = true; }
 			Engine.pendingAsync = new AsyncOperation { sceneName = name };
 			return Engine.pendingAsync;
 		}

@@ -163,13 +163,13 @@ namespace UnityEngine
 			HashSet<KeyValuePair<Collider2D, Collider2D>> now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 			Bounds[] b = new Bounds[colliders.Count];
 			bool[] bodied = new bool[colliders.Count];
-			for (int i = 0; i < b.Length; i++) { b[i] = colliders[i].WorldBounds(); bodied[i] = colliders[i].attachedRigidbody != null; }
+			for (int i = 0; i < b.Length; i++) { b[i] = colliders[i].WorldBounds(); Rigidbody2D r = colliders[i].attachedRigidbody; bodied[i] = r != null && !r.isKinematic; }
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					if (!colliders[i].isTrigger && !colliders[j].isTrigger) continue;
 					if (colliders[i].gameObject == colliders[j].gameObject) continue;
-					// As in Unity, two colliders with no body between them report nothing.
+					// As in Unity 4, a trigger needs a non-kinematic body on one side.
 					if (!bodied[i] && !bodied[j]) continue;
 					if (Overlap(b[i], b[j])) now.Add(new KeyValuePair<Collider2D, Collider2D>(colliders[i], colliders[j]));
 				}
