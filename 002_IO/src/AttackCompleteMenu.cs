@@ -43,7 +43,7 @@ public class AttackCompleteMenu : MonoBehaviour {
 		// Same best-distance record as WinMenu.StartShow, per scene name.
 		float distan = Mathf.Clamp01 (ctrl.gameRunUi.distan);
 		if (distan > ctrl.maxdistan) {
-			ES2.Save (Mathf.Clamp01 (distan), "story.txt?tag=" + Application.loadedLevelName + "maxdistance");
+			ES2.Save (distan, "story.txt?tag=" + Application.loadedLevelName + "maxdistance");
 		}
 
 		// Same pay as WinMenu.Show: distance fraction times the level's rate plus 20 per kill.
