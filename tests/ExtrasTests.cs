@@ -245,7 +245,13 @@ public class ExtrasTests
 		Engine.Step();
 		float turn = car.rigidbody2D.velocity.magnitude / free.GetComponent<wheel>().radius;
 		Assert.Equal(360 - turn, free.localEulerAngles.z, 2);
-		Assert.Equal(0, driven.localEulerAngles.z, 2);
+		Assert.Equal(360 - turn, driven.localEulerAngles.z, 2);
+		// Off the road the driven wheel turns only while the car accelerates.
+		car.transform.parent.position += Vector3.up * 5;
+		Engine.Step();
+		float angle = driven.localEulerAngles.z;
+		Engine.Step();
+		Assert.Equal(angle, driven.localEulerAngles.z);
 		Assert.Empty(Engine.errors);
 	}
 

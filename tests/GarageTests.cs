@@ -385,6 +385,15 @@ public class GarageTests
 		Host.Tap("sawBoard");
 		Assert.Equal(3000, main.money);
 		Assert.False(car.weaponEquip);
+
+		// Fuel level 0 comes with the car, whatever its price entry: only the levels bought come back.
+		car.gasLevelMoney[0] = 300;
+		Host.Tap("fuelBoard");
+		Host.Tap("fuelBoard");
+		Assert.Equal(1500, main.money);
+		Host.Tap("fuelBoard");
+		Assert.Equal(3000, main.money);
+		Assert.Equal(0, car.nowgasLevel);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -141,7 +141,8 @@ public class LevelTests
 		Assert.Equal(0, car.angledir);
 		Drive(0.5f);
 
-		// A full turn in the air scores a flip; 150 units without touching the road, a leap.
+		// A full turn in the air scores a flip; 150 units without touching the road (it ends at x
+		// 35), a leap.
 		car.rigidbody2D.angularVelocity = 400;
 		Drive(2, -1, () => Run.carEffectScore > 0);
 		car.rigidbody2D.angularVelocity = 0;
@@ -150,7 +151,7 @@ public class LevelTests
 		Assert.Equal(60, Run.carEffectScore);
 		Drive(1.5f);
 		Drive(10, 20, () => car.hasAddFlyScore);
-		Assert.InRange(car.transform.position.x, 150, 151);
+		Assert.InRange(car.transform.position.x, 185, 186);
 		Drive(0.05f, 20);
 		Assert.Equal("150M LEAP! +50 SCORES", Text("infoText"));
 		Assert.Equal(110, Run.carEffectScore);

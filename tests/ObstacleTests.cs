@@ -437,6 +437,22 @@ public class ObstacleTests
 		Host.Wait(0.05f);
 		Assert.False(nos.isPlaying);
 		Assert.Empty(Engine.errors);
+
+		// A saw a level up (weapon level 1) is built as well, and keeps a tenth of the car hit's 2.
+		Level(c => { c.weaponEquip = true; c.nowweaponLevel = 1; });
+		Host.Tap("howToPlayOk");
+		Assert.Equal(2, Car.sawLevel);
+		Assert.NotNull(Car.sawCtrl);
+		walker = One("zombie").GetComponent<Zombie>();
+		Car.rigidbody2D.velocity = new Vector2(10, 0);
+		while (walker)
+		{
+			before = Car.rigidbody2D.velocity.x;
+			Engine.Step();
+		}
+		Assert.InRange(Car.rigidbody2D.velocity.x, before - 0.25f, before - 0.15f);
+		Assert.Equal(0.5f, Car.sawCtrl.bloodalpha, 2);
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]

@@ -145,8 +145,8 @@ public class CarCtrl : MonoBehaviour {
         if (carData.weaponEquip)
         {
 
-            // Level 0 means no saw, so the stored weapon level is shifted up by one. StupCar only
-            // spawns the saw when this comes out as 1.
+            // Level 0 means no saw, so the stored weapon level is shifted up by one. StupCar
+            // spawns the saw for any level above 0.
             sawLevel = carData.nowweaponLevel + 1;
         }
         else
@@ -215,7 +215,7 @@ public class CarCtrl : MonoBehaviour {
 
         CreateCar(isminigame);
 
-        if (sawCtrl == null && sawLevel == 1)
+        if (sawCtrl == null && sawLevel > 0)
         {
             sawCtrl = ((GameObject)Instantiate(Resources.Load("Car/" + CarName + "/Saw"), sawPosition.position, Quaternion.Euler(0,0,0))).GetComponent<SawCtrl>();
             sawCtrl.gameObject.transform.parent = this.transform;
@@ -472,6 +472,7 @@ public class CarCtrl : MonoBehaviour {
                     if(monvevector.y > monvevector.x)
                     {
                       monvevector.y = monvevector.x;
+                      rigidbody2D.velocity = monvevector;
                     }
                     if (monvevector.magnitude > boostMaxSpeed)
                     {

@@ -227,13 +227,13 @@ new Holoville.HOTween.TweenParms()
 .Prop("FontColorBottom", ReturnColor(000, 000, 000, 255))
 );
         }
-        // For animated calls this reads the outline color before the tween finishes, so it holds
-        // the starting color.
-        oldOutLineColor = outline.color;
+        // The outline's target color, which the tweens above reach later.
+        oldOutLineColor = ReturnColor(255, 135, 06, 255);
     }
 
     public void SetNoActive(bool hasAnimate = false)
     {
+        float time = hasAnimate ? .5f : .0f;
         Holoville.HOTween.HOTween.Kill(bg);
         Holoville.HOTween.HOTween.Kill(outline);
         Holoville.HOTween.HOTween.Kill(title);
@@ -245,28 +245,28 @@ new Holoville.HOTween.TweenParms()
 .Prop("localScale", new Vector3(0, 0, 0))
 .Ease(Holoville.HOTween.EaseType.EaseInBack)
 );
-        Holoville.HOTween.HOTween.To(bg, .5f,
+        Holoville.HOTween.HOTween.To(bg, time,
 new Holoville.HOTween.TweenParms()
 .Prop("color", ReturnColor(00, 00, 00, 175))
 );
 
-        Holoville.HOTween.HOTween.To(outline, .5f,
+        Holoville.HOTween.HOTween.To(outline, time,
 new Holoville.HOTween.TweenParms()
 .Prop("color", ReturnColor(162, 84, 00, 255))
 );
-        Holoville.HOTween.HOTween.To(title, .5f,
+        Holoville.HOTween.HOTween.To(title, time,
 new Holoville.HOTween.TweenParms()
 .Prop("color", ReturnColor(255, 135, 00, 100))
 );
-        Holoville.HOTween.HOTween.To(titleText, .5f,
+        Holoville.HOTween.HOTween.To(titleText, time,
 new Holoville.HOTween.TweenParms()
 .Prop("FontColorTop", ReturnColor(255, 255, 255, 255))
 );
-        Holoville.HOTween.HOTween.To(titleText, .5f,
+        Holoville.HOTween.HOTween.To(titleText, time,
 new Holoville.HOTween.TweenParms()
 .Prop("FontColorBottom", ReturnColor(255, 255, 255, 255))
 );
-        oldOutLineColor = outline.color;
+        oldOutLineColor = ReturnColor(162, 84, 00, 255);
     }
 
     public void SetUnLock(bool hasAnimate = false)
@@ -336,7 +336,7 @@ new Holoville.HOTween.TweenParms()
 );
         }
 
-        oldOutLineColor = outline.color;
+        oldOutLineColor = ReturnColor(255, 135, 06, 255);
     }
 
     /// <summary>

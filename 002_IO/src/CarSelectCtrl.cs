@@ -163,7 +163,9 @@ public class CarSelectCtrl : MonoBehaviour
         SaveAllData();
 
         Main.GetSingle().nowcarData = nowCar;
-        Main.GetSingle().carid = nowIndex;
+        // carid is the story's chosen car; championship's car is fixed by the level.
+        if (Main.GetSingle().mode == Main.STORY)
+            Main.GetSingle().carid = nowIndex;
         // Data is saved now and again through the "SaveAllData" callback name given to the scene
         // change, so that method name must not be renamed.
         SceneChange.ChangeSceneWithFun("map", "SaveAllData", gameObject);

@@ -139,9 +139,8 @@ public class DangerCan : MonoBehaviour
 												if (boxcrol != null) {
 														explodeDir = (Vector2)(explodeList [i].transform.position - transform.position);
 														// Force falls with distance, e.g. a box 8 units away
-														// gets (18-8)*2 = 20; beyond 18 units it turns
-														// negative.
-														boxcrol.Explode (explodeDir, (18f - explodeDir.magnitude) * 2f);
+														// gets (18-8)*2 = 20; beyond 18 units it is 0.
+														boxcrol.Explode (explodeDir, Mathf.Max (0f, (18f - explodeDir.magnitude) * 2f));
 												} else {
 														DangerCan dc = explodeList [i].GetComponent<DangerCan> ();
 														if (dc != null) {
@@ -180,7 +179,7 @@ public class DangerCan : MonoBehaviour
 												BoxControl boxcrol = explodeList [i].GetComponent<BoxControl> ();
 												if (boxcrol != null) {
 														explodeDir = (Vector2)(explodeList [i].transform.position - transform.position);
-														boxcrol.Explode (explodeDir, (18f - explodeDir.magnitude) * 2f);
+														boxcrol.Explode (explodeDir, Mathf.Max (0f, (18f - explodeDir.magnitude) * 2f));
 												} else {
 														DangerCan dc = explodeList [i].GetComponent<DangerCan> ();
 														if (dc != null) {

@@ -24,10 +24,9 @@ public class DecteWheelHitRoad : MonoBehaviour
 
 		void Update ()
 		{
-				RaycastHit hit;
 				// Ground counts as hit within the wheel radius plus a small 0.25 offset below the
-				// centre.
-				if (Physics.Raycast (transform.position, -Vector3.up, out hit, radius + yOffset)) {
+				// centre. The road is 2D, on layer 11.
+				if (Physics2D.Raycast (transform.position, -Vector2.up, radius + yOffset, 1 << 11).collider != null) {
 						hitGround = true;
 				} else {
 						hitGround = false;

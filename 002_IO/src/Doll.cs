@@ -49,6 +49,9 @@ public class Doll:MonoBehaviour
 								// counted.
 								if (Main.GetSingle ().gameRunctrl.carCamera.transform.position.x - bodyList [i].transform.position.x > 29) {
 										Destroy (bodyList [i]);
+										// Cleared so a later physics step of the same frame does
+										// not count the part again before it is gone.
+										bodyList [i] = null;
 										destroyNumber++;
 								}								
 						}

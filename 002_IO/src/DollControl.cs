@@ -81,6 +81,9 @@ public class DollControl : MonoBehaviour
 										continue;
 								}
 								Destroy (bodyList [i]);
+								// Cleared so a later physics step of the same frame does not count
+								// the part again before it is gone.
+								bodyList [i] = null;
 								destroyNumber++;
 						}
 				}

@@ -147,6 +147,7 @@ public class GameRunCtrl : MonoBehaviour {
 					if(carCamera.transform.position.x-breakBoxlist[i].transform.position.x>disenableDistance){
 						Destroy(breakBoxlist[i]);
 						breakBoxlist.RemoveAt(i);
+						i--;
 					}
 				}
 			}

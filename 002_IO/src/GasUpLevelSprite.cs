@@ -19,9 +19,9 @@ public class GasUpLevelSprite : UpLevelSpriteCtrl
 	{
 		Main.GetSingle().PlaySoundEffect("instal",1,1,0,0);
 		Debug.Log("before : "+Main.GetSingle().money);
-		// Refunds entries 0 through nowgasLevel inclusive, so the entry at index 0 is paid back as
-		// well.
-		for(int i=0;i<=cardata.nowgasLevel;i++)
+		// Refunds entries 1 through nowgasLevel inclusive, the levels bought; level 0 comes with the
+		// car and was never paid.
+		for(int i=1;i<=cardata.nowgasLevel;i++)
 		{
 			Main.GetSingle().money+=cardata.gasLevelMoney[i];
 			Debug.Log("reback buy Gas Level  : "+i+" Money "+cardata.gasLevelMoney[i]);

@@ -54,13 +54,11 @@ public class GunCtrl : MonoBehaviour {
 		
 		
 		nowTime -= Time.deltaTime;
-		// Only the head of each list is checked for destroyed targets, one removal per frame.
-		if(zombies.Count>0)
-		if(zombies[0]==null)
+		// Destroyed targets at the head of each list are dropped, so the heads are live.
+		while(zombies.Count>0 && zombies[0]==null)
 		zombies.RemoveAt(0);
 		   
-		if(oilCan.Count>0)
-		if(oilCan[0]==null)
+		while(oilCan.Count>0 && oilCan[0]==null)
 		oilCan.RemoveAt(0);
 		
 		// nowTime counts down shotTime between shots; it is cleared when fire mode is off so
@@ -91,7 +89,7 @@ public class GunCtrl : MonoBehaviour {
 				{
 					// Rotation mode spins the barrel by moveValue turns, e.g. -0.5 gives -180
 					// degrees.
-					HOTween.To(gunRetreat.transform,moveTime,new TweenParms().Prop("localRotation",new Vector3(gunRetreat.transform.localEulerAngles.x+moveValue*360,0,0),true).OnComplete(FireOver));
+					HOTween.To(gunRetreat.transform,moveTime,new TweenParms().Prop("localRotation",new Vector3(moveValue*360,0,0),true).OnComplete(FireOver));
 				}
 				
 				isfiring=true;

@@ -57,6 +57,7 @@ public class JointControl : MonoBehaviour {
 		if(bodyHingeJoint!=null)
 		{
 			breakOver=true;
+			rigidbody.isKinematic=false;
 			GameObject.Destroy(bodyHingeJoint);
 		
 		Bloody();

@@ -23,7 +23,7 @@ public class LineData : MonoBehaviour {
 	{
 		for(int i=0;i<star.Length;i++)
 		{
-			star[i].spriteId=lightStarSpriteId;
+			star[i].spriteId=darkStarSpriteId;
 		}
 		button.enabled=false; 
 		

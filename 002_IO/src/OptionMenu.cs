@@ -87,8 +87,8 @@ public class OptionMenu : MonoBehaviour {
 
 		// Killing running tweens first stops a half-finished Show and Hide from fighting over the
 		// same properties.
-		HOTween.Kill(soundButton.gameObject);
-		HOTween.Kill(musicButton.gameObject);
+		HOTween.Kill(soundButton.gameObject.transform);
+		HOTween.Kill(musicButton.gameObject.transform);
 
 		HOTween.To (soundButton.gameObject.transform, durationTime, new TweenParms ()
 						.Prop ("localScale", Vector3.zero).Prop ("localPosition", Vector3.zero).Ease (EaseType.Linear));
@@ -105,8 +105,8 @@ public class OptionMenu : MonoBehaviour {
 		showMenu = true;
 
 
-		HOTween.Kill(soundButton.gameObject);
-		HOTween.Kill(musicButton.gameObject);
+		HOTween.Kill(soundButton.gameObject.transform);
+		HOTween.Kill(musicButton.gameObject.transform);
 
 
 		HOTween.To (soundButton.gameObject.transform, durationTime, new TweenParms ()

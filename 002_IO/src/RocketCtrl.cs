@@ -12,9 +12,8 @@ public class RocketCtrl : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		// Turns the rocket smoothly toward its direction of travel. Vector2.Angle is unsigned, so
-		// the target angle is always between 0 and -180 degrees.
-		transform.rotation = Quaternion.Euler(0, 0, Mathf.LerpAngle(transform.rotation.eulerAngles.z, -Vector2.Angle(rigidbody2D.velocity, Vector2.right), 10 * Time.deltaTime));
+		// Turns the rocket smoothly toward its direction of travel, up or down.
+		transform.rotation = Quaternion.Euler(0, 0, Mathf.LerpAngle(transform.rotation.eulerAngles.z, Mathf.Atan2(rigidbody2D.velocity.y, rigidbody2D.velocity.x) * Mathf.Rad2Deg, 10 * Time.deltaTime));
 	}
 	public void Startexpole()
 	{

@@ -192,6 +192,12 @@ public class Zombie : MonoBehaviour {
     }
     void OnTriggerEnter2D(Collider2D other)
     {
+        // Another contact in the same physics step finds the doll out: the zombie is already dead
+        // and waits only for its Destroy.
+        if (dolll && dolll.gameObject.activeSelf)
+        {
+            return;
+        }
         if (type == normal || type == stand)
         {
             if (other.gameObject.layer == 8 || other.gameObject.layer == 13)

@@ -201,7 +201,7 @@ public class ZombieControl : MonoBehaviour {
 		// Each part gets the car's mass divided by 1000, shared across the parts.
 		SplitZombies(Main.GetSingle().gameRunctrl.car.rigidbody2D.mass/1000f/bodyList.Length);
 		SetSplitBodyList(0,breakSpeed,new Vector3(rigidbody2D.velocity.x+Random.Range(10, 11),rigidbody2D.velocity.y,0));
-		ShotDoll(UnityEngine.Random.Range(0, bodyList.Length-1));
+		ShotDoll(UnityEngine.Random.Range(0, bodyList.Length));
 		Destroy(gameObject);
 		Main.GetSingle().PlaySoundEffect("zombiedead",1,1,0,0);
 		// 6 of the 30 values are multiples of 5, so the flag is true 1 time in 5.
@@ -223,6 +223,9 @@ public class ZombieControl : MonoBehaviour {
 		Destroy(gameObject);
 	}
 	void OnTriggerEnter2D(Collider2D  other){
+		// Another contact in the same physics step finds the doll split: the zombie is already
+		// dead and waits only for its Destroy.
+		if(dollSplit) return;
 
 				if(type==normal||type==stand){
 

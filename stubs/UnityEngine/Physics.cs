@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics, plain and with no engine: bodies move by their velocity, forces
 // change velocities, drag slows them; no gravity and no contact response. Trigger overlaps are
-// reported; contacts are sent by the host or a test. Joints and 3D parts only hold their data.
+// reported and 2D rays meet the colliders' boxes; contacts are sent by the host or a test. Joints
+// and 3D parts only hold their data.
 using System;
 using System.Collections.Generic;
 
@@ -164,6 +165,31 @@ namespace UnityEngine
 			foreach (KeyValuePair<Collider2D, Collider2D> p in touching) if (!now.Contains(p) && p.Key && p.Value) Tell(p, "OnTriggerExit2D");
 			touching = now;
 		}
+		/// <summary>The nearest enabled collider on the mask's layers whose box the ray crosses.</summary>
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+		{
+			RaycastHit2D hit = new RaycastHit2D();
+			float nearest = float.MaxValue, t;
+			foreach (GameObject go in Engine.Live())
+				if (go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
+					foreach (Collider2D c in go.GetComponents<Collider2D>())
+						if (c.enabled && Crosses(c.WorldBounds(), origin, direction.normalized * distance, out t) && t < nearest) { nearest = t; hit.collider = c; }
+			return hit;
+		}
+		/// <summary>Whether the segment from o along d meets the box; t is where, from 0 to 1.</summary>
+		static bool Crosses(Bounds b, Vector2 o, Vector2 d, out float t)
+		{
+			t = 0;
+			float end = 1;
+			for (int k = 0; k < 2; k++)
+			{
+				float p = k == 0 ? o.x : o.y, v = k == 0 ? d.x : d.y, min = b.min[k], max = b.max[k];
+				if (v == 0) { if (p < min || p > max) return false; continue; }
+				t = Mathf.Max(t, Mathf.Min((min - p) / v, (max - p) / v));
+				end = Mathf.Min(end, Mathf.Max((min - p) / v, (max - p) / v));
+			}
+			return t <= end;
+		}
 		static bool Overlap(Bounds a, Bounds b)
 		{
 			return Mathf.Abs(a.center.x - b.center.x) <= a.extents.x + b.extents.x && Mathf.Abs(a.center.y - b.center.y) <= a.extents.y + b.extents.y;
@@ -224,15 +250,8 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public Collider collider;
 	}
-	public struct RaycastHit
+	public struct RaycastHit2D
 	{
-		public Vector3 point, normal;
-		public float distance;
-		public Collider collider;
-	}
-	public static class Physics
-	{
-		/// <summary>There is no 3D world to hit.</summary>
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
+		public Collider2D collider;
 	}
 }
