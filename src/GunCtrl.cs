@@ -175,18 +175,18 @@ public class GunCtrl : MonoBehaviour {
 		
 		
 		// Layer 9 holds zombies and layer 12 cans; duplicates are not added twice.
-		if(other.gameObject.layer==9)
+		if(other.gameObject.layer==LayerCtrl.zombieBodyLayerIndex)
 		{
-			ZombieControl sz = (ZombieControl)other.gameObject.GetComponent("ZombieControl");
-						if (sz != null && !zombies.Contains (sz)) {
-			               zombies.Add (sz);
+			ZombieControl zombie = (ZombieControl)other.gameObject.GetComponent("ZombieControl");
+						if (zombie != null && !zombies.Contains (zombie)) {
+			               zombies.Add (zombie);
 						}
 		}
-		else if(other.gameObject.layer==12)
+		else if(other.gameObject.layer==LayerCtrl.boxLayerIndex)
 		{
-			DangerCan sz1 = (DangerCan)other.gameObject.GetComponent ("DangerCan");
-						if (sz1 != null && !oilCan.Contains (sz1)) {
-			               oilCan.Add (sz1);
+			DangerCan can = (DangerCan)other.gameObject.GetComponent ("DangerCan");
+						if (can != null && !oilCan.Contains (can)) {
+			               oilCan.Add (can);
 						}
 		}
 		}
@@ -201,18 +201,18 @@ public class GunCtrl : MonoBehaviour {
 		return;
 		
 		
-		if(other.gameObject.layer==9)
+		if(other.gameObject.layer==LayerCtrl.zombieBodyLayerIndex)
 		{
-			ZombieControl sz = (ZombieControl)other.gameObject.GetComponent("ZombieControl");
-						if (sz != null && zombies.Contains (sz)) {
-			               zombies.Remove (sz);
+			ZombieControl zombie = (ZombieControl)other.gameObject.GetComponent("ZombieControl");
+						if (zombie != null && zombies.Contains (zombie)) {
+			               zombies.Remove (zombie);
 						}
 		}
-		else if(other.gameObject.layer==12)
+		else if(other.gameObject.layer==LayerCtrl.boxLayerIndex)
 		{
-			DangerCan sz1 = (DangerCan)other.gameObject.GetComponent ("DangerCan");
-						if (sz1 != null && oilCan.Contains (sz1)) {
-			               oilCan.Remove (sz1);
+			DangerCan can = (DangerCan)other.gameObject.GetComponent ("DangerCan");
+						if (can != null && oilCan.Contains (can)) {
+			               oilCan.Remove (can);
 						}
 		}
     }

@@ -34,7 +34,7 @@ public class GunCtrl2 : MonoBehaviour {
 		if(car.gunNumber<=0)
 		return;
 		
-		if(other.gameObject.layer==9)
+		if(other.gameObject.layer==LayerCtrl.zombieBodyLayerIndex)
 		{
 			 
 			HOTween.To(loadTran,0.1f,new TweenParms().Prop("localPosition",new Vector3(11.84809f,5.187782f,0),false).Ease(EaseType.Linear).OnComplete(Fire));

@@ -37,7 +37,7 @@ public class JointControl : MonoBehaviour {
 			// The 0.2 s delay before changing layer lets the part leave the car first.
 			if(crashOverTime<=0)//break true
 			{
-				this.rigidbody.gameObject.layer=10;
+				this.rigidbody.gameObject.layer=LayerCtrl.roadLayerIndex;
 			}
 		}
 		// While positive, it counts down and copies the car's velocity, so the part travels with

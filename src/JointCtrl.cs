@@ -28,7 +28,7 @@ public class JointCtrl : MonoBehaviour {
 			crashOverTime-=Time.deltaTime;
 			if(crashOverTime<=0)//break true
 			{
-				this.rigidbody2D.gameObject.layer=10;
+				this.rigidbody2D.gameObject.layer=LayerCtrl.roadLayerIndex;
 			}
 		}
 		if(sameSpeedWitchCar>0)

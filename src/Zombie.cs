@@ -261,7 +261,7 @@ public class Zombie : MonoBehaviour {
         }
         if (type == normal)
         {
-            if (other.gameObject.layer == 12)
+            if (other.gameObject.layer == LayerCtrl.boxLayerIndex)
             {
                 if (other.gameObject.name != "dangercan" && other.gameObject.name != "gun")
                 {

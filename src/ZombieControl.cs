@@ -281,7 +281,7 @@ public class ZombieControl : MonoBehaviour {
 		if(type==normal){
 			
 			
-			if(other.gameObject.layer==12){
+			if(other.gameObject.layer==LayerCtrl.boxLayerIndex){
 				// Layer 12 kills, except objects named with "dangercan" or named "gun".
 				if(!other.gameObject.name.Contains("dangercan")&&other.gameObject.name!="gun"){
 					Main.GetSingle().PlaySoundEffect("zombiedead",1,1,0,0);
