@@ -8,7 +8,7 @@ public class BgItemsCtrl : MonoBehaviour {
 		public float maxSize = 10;
 		public int itemRangeMin;
 		public int itemRangeMax;
-		int ran;
+		int randomIndex;
 		float scaleRan = 1;
 
 	void Start () {
@@ -19,17 +19,17 @@ public class BgItemsCtrl : MonoBehaviour {
 			positionList.AddRange(useList);
 			useList.Clear();
 			for(int i=0;i<itemList.Length;i++){
-				ran = Random.Range(0,(positionList.Count));
+				randomIndex = Random.Range(0,(positionList.Count));
 				scaleRan = Random.Range(minSize,maxSize);
-				itemList[i].transform.localPosition = positionList[ran].localPosition;
+				itemList[i].transform.localPosition = positionList[randomIndex].localPosition;
 				itemList[i].SetSprite("item"+Random.Range(itemRangeMin,itemRangeMax+1));
 				if(Random.Range(0,10)>5){
 				itemList[i].scale = new Vector3(scaleRan,scaleRan,scaleRan);
 				}else{
 					itemList[i].scale = new Vector3(-scaleRan,scaleRan,scaleRan);
 				}
-				useList.Add(positionList[ran]);
-				positionList.RemoveAt(ran);
+				useList.Add(positionList[randomIndex]);
+				positionList.RemoveAt(randomIndex);
 			}
 		}
 }

@@ -270,8 +270,8 @@ public class CarCtrl : MonoBehaviour {
     {
         // A root object named "Car" is created even in mini-game mode, but only a full build moves
         // the car and its new bodies under it.
-        GameObject myobject = new GameObject();
-        myobject.name = "Car";
+        GameObject carRoot = new GameObject();
+        carRoot.name = "Car";
         if (ismini) { 
         
         return ;
@@ -282,7 +282,7 @@ public class CarCtrl : MonoBehaviour {
 
       
 
-        this.transform.parent = myobject.transform;
+        this.transform.parent = carRoot.transform;
 
         PhysicsMaterial2D wheelmaterial = new PhysicsMaterial2D();
         wheelmaterial.bounciness = wheelBounciness;
@@ -302,7 +302,7 @@ public class CarCtrl : MonoBehaviour {
             wheelbody.GetComponent<Rigidbody2D>().mass = wheelMass;
 
             wheelbody.transform.position = wheels[i].transform.position;
-            wheelbody.transform.parent = myobject.transform;
+            wheelbody.transform.parent = carRoot.transform;
 
             wheelbody.AddComponent<CircleCollider2D>();
 
@@ -332,7 +332,7 @@ public class CarCtrl : MonoBehaviour {
             GameObject suspension = new GameObject();
             suspension.layer = 8;
 
-            suspension.transform.parent = myobject.transform;
+            suspension.transform.parent = carRoot.transform;
             suspension.transform.position = wheels[i].transform.position;
             suspension.name = wheels[i].name + "suspension";
             suspension.AddComponent<Rigidbody2D>();

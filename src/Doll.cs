@@ -105,7 +105,7 @@ public class Doll:MonoBehaviour
 
 				for (int i=0; i<bodyList.Length; i++) {
 						if (bodyList [i]  && bodyList [i].GetComponent<JointCtrl> ()) {
-								Vector2 relativeVelocityValue = bodyList [i].rigidbody2D.velocity;
+								Vector2 savedVelocity = bodyList [i].rigidbody2D.velocity;
 				
 								// Switching through kinematic moves the part to the road layer;
 								// its velocity is saved and restored so it keeps moving.
@@ -113,7 +113,7 @@ public class Doll:MonoBehaviour
 								bodyList [i].rigidbody2D.gameObject.layer = LayerCtrl.roadLayerIndex;
 								bodyList [i].rigidbody2D.isKinematic = false;
 
-								bodyList [i].rigidbody2D.velocity=relativeVelocityValue;
+								bodyList [i].rigidbody2D.velocity=savedVelocity;
 						}
 				}
 		}

@@ -130,13 +130,13 @@ public class DollControl : MonoBehaviour
 				for (int i=0; i<bodyList.Length; i++) {
 						// Skips destroyed parts and parts without a joint.
 						if (bodyList [i]  && bodyJointList [i]) {
-								Vector3 relativeVelocityValue = bodyList [i].rigidbody.velocity;
+								Vector3 savedVelocity = bodyList [i].rigidbody.velocity;
 							
 								bodyList [i].rigidbody.isKinematic = true;
 								bodyList [i].rigidbody.gameObject.layer = LayerCtrl.roadLayerIndex;
 								bodyList [i].rigidbody.isKinematic = false;
 								
-								bodyList [i].rigidbody.velocity=relativeVelocityValue;
+								bodyList [i].rigidbody.velocity=savedVelocity;
 								
 				
 						}

@@ -38,19 +38,19 @@ public class EngineUpLevelSprite : UpLevelSpriteCtrl {
 		
 		if(Main.GetSingle().mode==Main.CHAMPIONSHIP){
 			// Refund is the price of every tier up to the current one. Example: prices 100, 200,
-			// 400 at tier 2 give count = 700.
-			int count = 0;
+			// 400 at tier 2 give a refund of 700.
+			int refund = 0;
 			for(int i=0;i<=cardata.nowengineLevel;i++){
-				count = count + cardata.engineLevelMoney[i];	
+				refund = refund + cardata.engineLevelMoney[i];	
 			}
 			// Strictly greater, so a balance that exactly equals the price does not pass.
-			if(count+Main.GetSingle().money>cardata.engineLevelMoney[0]){
+			if(refund+Main.GetSingle().money>cardata.engineLevelMoney[0]){
 				// Championship keeps a single owned tier: 0 is always marked owned and the higher
 				// tiers are cleared before the new one is set.
 				cardata.engineLevelUnlock[0]=true;
 				cardata.engineLevelUnlock[1]=false;
 				cardata.engineLevelUnlock[2]=false;
-				Main.GetSingle().money = Main.GetSingle().money + count;
+				Main.GetSingle().money = Main.GetSingle().money + refund;
 				Main.GetSingle().money-=cardata.engineLevelMoney[0];
 				
 				cardata.nowengineLevel=0;

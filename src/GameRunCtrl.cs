@@ -97,16 +97,16 @@ public class GameRunCtrl : MonoBehaviour {
 		// Only boxes tagged "Box" that are active at this moment are found. They are sorted by x
 		// and hidden, then revealed one by one as the car approaches.
 		boxlist=new List<GameObject>(GameObject.FindGameObjectsWithTag("Box"));
-		boxlist.Sort(SortByName);
+		boxlist.Sort(SortByPositionX);
 		for(int i=0;i<boxlist.Count;i++){
 			boxlist[i].SetActive(false);
 		}
 	}
 	
 	/// <summary>
-	/// Despite its name, this sorts by world x position.
+	/// Orders by world x position.
 	/// </summary>
-	private static int SortByName(GameObject o1, GameObject o2) 
+	private static int SortByPositionX(GameObject o1, GameObject o2) 
 	{
 		return o1.transform.position.x.CompareTo(o2.transform.position.x);
 	}
@@ -155,8 +155,8 @@ public class GameRunCtrl : MonoBehaviour {
 		
 	}
 	
-	public void SetGameState(string t){
-		gameState = t;
+	public void SetGameState(string state){
+		gameState = state;
 	}
 	
 	public void AddScore(int scoreValue){

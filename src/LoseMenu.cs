@@ -61,8 +61,8 @@ public class LoseMenu : MonoBehaviour
 	void ShowKeyboardType()
 	{
 		// Typing time scales with text length: 40 characters at 0.3 gives 12 s.
-		float variableSpeed=targetString.Length*typeSpeedSoundScale;
-		HOTween.To(this,variableSpeed,new TweenParms().Prop("infoTextStr",targetString).Ease(EaseType.Linear).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnPlay(PlayKeyboardType).OnComplete(StopKeyboardType));
+		float typingDuration=targetString.Length*typeSpeedSoundScale;
+		HOTween.To(this,typingDuration,new TweenParms().Prop("infoTextStr",targetString).Ease(EaseType.Linear).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnPlay(PlayKeyboardType).OnComplete(StopKeyboardType));
 		
 	}
 	

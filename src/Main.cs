@@ -58,9 +58,9 @@ public class Main : MonoBehaviour
 	/// Inserts a comma every three digits from the right; each insert lengthens the string, so the
 	/// step is 4. Example: 1234567 becomes "1,234,567".
 	/// </summary>
-	public static string ReturnMoneytxt(int i)
+	public static string ReturnMoneytxt(int amount)
 	{
-		string tmp= i.ToString ();
+		string tmp= amount.ToString ();
 		for (int j =3; j <tmp.Length; j=j+4) 
 		{
 			tmp=tmp.Insert (tmp.Length-j,",");	
@@ -71,11 +71,11 @@ public class Main : MonoBehaviour
 	/// <summary>
 	/// Formats seconds as mm:ss.ss, e.g. 75.5 gives "01:15.50".
 	/// </summary>
-	public static string ReturnTime(float i)
+	public static string ReturnTime(float seconds)
 	{
 		string tmp;
-		int mm = (int)((i)/60.0f);
-		float ss = i-mm*60;
+		int mm = (int)((seconds)/60.0f);
+		float ss = seconds-mm*60;
 		tmp =mm.ToString ("00")+":"+ss.ToString ("00.00");
 		return tmp;
 	}
@@ -93,9 +93,9 @@ public class Main : MonoBehaviour
 		return _main;
 	}
 
-	public void AddMoney(int t)
+	public void AddMoney(int amount)
 	{
-		money += t;
+		money += amount;
 		// Money is written at once so a gain survives even if Save is never called.
 		ES2.Save (money, "story.txt?tag=money");
 	}

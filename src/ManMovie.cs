@@ -33,13 +33,13 @@ public class ManMovie : MonoBehaviour
 			HOTween.To (list [i], 0.5f, new  TweenParms ().Prop ("color", new Color (1f, 1f, 1f, 0)).Delay (1f + i * 0.3f));
 			HOTween.To (list [i].transform, 0.5f, new  TweenParms ()
 				.Prop ("position", points [i].position).Delay (1f + i * 0.3f).Ease(EaseType.EaseOutExpo)
-				.OnStart(Playeffect).Prop ("rotation", Quaternion.Euler (0, 0, Random.Range (0, 1000))));
+				.OnStart(PlayFlyEffect).Prop ("rotation", Quaternion.Euler (0, 0, Random.Range (0, 1000))));
 		}
 
 		// After the loop i equals list.Length, so the light starts one second after the last
 		// sprite's delay.
 		HOTween.To (magiclight, 1f, new  TweenParms ().Prop ("color", new Color (1f, 1f, 1f, 1f))
-		       .Delay (1f + i * 0.3f+1).OnStart(Playeffect2).OnComplete(ChangeScene));
+		       .Delay (1f + i * 0.3f+1).OnStart(PlayShowMagicEffect).OnComplete(ChangeScene));
 	}
 
 	void ChangeScene()
@@ -52,11 +52,11 @@ public class ManMovie : MonoBehaviour
 	{
 		SceneChange.ChangeScene("map");
 	}
-	void Playeffect2()
+	void PlayShowMagicEffect()
 	{
 		Main.GetSingle ().PlaySoundEffect ("showmagic", 1, 1);
 	}
-	void Playeffect()
+	void PlayFlyEffect()
 	{
 		Main.GetSingle ().PlaySoundEffect ("fly", 1, 1);
 	}

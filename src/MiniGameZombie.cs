@@ -28,11 +28,11 @@ public class MiniGameZombie : MonoBehaviour
 
 			shadow.renderer.enabled=false;
 			Destroy(ani);
-			Doll tmp=((GameObject)Instantiate(doll,gameObject.transform.position,gameObject.transform.rotation)).GetComponent<Doll>();
-			tmp.gameObject.transform.parent=transform.parent;
+			Doll spawnedDoll=((GameObject)Instantiate(doll,gameObject.transform.position,gameObject.transform.rotation)).GetComponent<Doll>();
+			spawnedDoll.gameObject.transform.parent=transform.parent;
 			// The ragdoll is launched 20 faster than the car.
-			tmp.SetDoll(crashOverTime,breakSpeed,new Vector2(Main.GetSingle().miniGame.carSpeed+20,0));
-			tmp.BreakBody();
+			spawnedDoll.SetDoll(crashOverTime,breakSpeed,new Vector2(Main.GetSingle().miniGame.carSpeed+20,0));
+			spawnedDoll.BreakBody();
 			Destroy (gameObject);
 			return;
 		}

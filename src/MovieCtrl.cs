@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MovieCtrl : MonoBehaviour
 {
-	private bool yese;
+	private bool canSkip;
 	// Use this for initialization
 	void Start ()
 	{
@@ -13,18 +13,18 @@ public class MovieCtrl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Nothing shown calls this; yese, which enables tap-to-skip in Update, is set only here.
+	/// Nothing shown calls this; canSkip, which enables tap-to-skip in Update, is set only here.
 	/// </summary>
 	void PlayMovie()
 	{
 		Handheld.PlayFullScreenMovie("movie.mp4",Color.black,FullScreenMovieControlMode.CancelOnInput);
-		yese=true;
+		canSkip=true;
 	}
 	
 	// Update is called once per frame
 	void Update ()
 	{
-		if(yese)
+		if(canSkip)
 		{
 			if(Input.GetMouseButtonDown(0))
 			{

@@ -17,13 +17,13 @@ public class NeedMoreCash : MonoBehaviour
 	
 	void Start ()
 	{		
-		Vector3 tmp = Camera.main.gameObject.transform.position;
+		Vector3 position = Camera.main.gameObject.transform.position;
 		// Placed at the camera's x and y with z -5.
-		tmp.z = -5;
+		position.z = -5;
 		
 		transform.localScale = new Vector3 (0, 0, 0);
 		HOTween.To (transform, 0.5f, new TweenParms ().Prop ("localScale", new Vector3 (1f, 1f, 1f)).Ease (EaseType.EaseOutExpo));
-		transform.position = tmp;
+		transform.position = position;
 		yes.ButtonPressedEvent += OnYes;
 		no.ButtonPressedEvent += OnNo;
 	}

@@ -43,7 +43,7 @@ public class TiledSpriteAnimation : MonoBehaviour
 		if(playOnWake)
 		{
 			// The intro starts 0.5 s after wake.
-			StartCoroutine(StarAnimation(0.5f));
+			StartCoroutine(StartAnimation(0.5f));
 		}
 	}
 	
@@ -167,7 +167,7 @@ public class TiledSpriteAnimation : MonoBehaviour
 		playButton.enabled = true;
 	}
 	
-	public IEnumerator StarAnimation(float time)
+	public IEnumerator StartAnimation(float time)
 	{
 		yield return new WaitForSeconds(time);
 		StartLogoAnimation();

@@ -142,8 +142,8 @@ public class Zombie : MonoBehaviour {
                     // Time to close the gap at the relative speed; with an upward speed of 20·t, a
                     // gravity of 40 would bring it back down in t. Example: 10 units at +10 gives
                     // t=1 and a jump of 20.
-                    float timescale = (Main.GetSingle().gameRunctrl.car.transform.position.x - transform.position.x) / (rigidbody2D.velocity.x - Main.GetSingle().gameRunctrl.car.rigidbody2D.velocity.x);
-                    float jumpvelocity = -0.5f * timescale * (-40);
+                    float catchUpTime = (Main.GetSingle().gameRunctrl.car.transform.position.x - transform.position.x) / (rigidbody2D.velocity.x - Main.GetSingle().gameRunctrl.car.rigidbody2D.velocity.x);
+                    float jumpvelocity = -0.5f * catchUpTime * (-40);
                     type = jump;  
                     rigidbody2D.velocity = new Vector2(rigidbody2D.velocity.x,jumpvelocity);
                     ani.SetTrigger("jump");
