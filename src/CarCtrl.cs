@@ -297,7 +297,7 @@ public class CarCtrl : MonoBehaviour {
             wheelbody.layer = 8;
        
             wheelbody.name = wheels[i].name + "collider";
-            DecteWheelHitRoad decteWheelHitRoad = wheelbody.AddComponent<DecteWheelHitRoad>();
+            wheelbody.AddComponent<DecteWheelHitRoad>();
             wheelbody.AddComponent<Rigidbody2D>();
             wheelbody.GetComponent<Rigidbody2D>().mass = wheelMass;
 

@@ -114,7 +114,7 @@ public class DangerCan : MonoBehaviour
 										// Pushes the can again only when it has slowed below half
 										// of addSpeed.
 										if (rigidbody2D.velocity.magnitude < Mathf.Abs (addSpeed) / 2f) {
-												rigidbody2D.rigidbody2D.velocity = new Vector2 (addSpeed, rigidbody2D.velocity.y);
+												rigidbody2D.velocity = new Vector2 (addSpeed, rigidbody2D.velocity.y);
 										}
 								}
 						}	
@@ -132,12 +132,12 @@ public class DangerCan : MonoBehaviour
 				if (explodeStart) {
 						if (explodeId < explodeList.Count) {
 								int i = explodeId;
-								if ((bool)explodeList [i]) {
+								if (explodeList [i]) {
 				
 										if (explodeList [i].layer == LayerCtrl.boxLayerIndex) {
 												BoxControl boxcrol = explodeList [i].GetComponent<BoxControl> ();
 												if (boxcrol != null) {
-														explodeDir = (Vector2)(explodeList [i].transform.position - transform.position);
+														explodeDir = explodeList [i].transform.position - transform.position;
 														// Force falls with distance, e.g. a box 8 units away
 														// gets (18-8)*2 = 20; beyond 18 units it is 0.
 														boxcrol.Explode (explodeDir, Mathf.Max (0f, (18f - explodeDir.magnitude) * 2f));
@@ -153,13 +153,13 @@ public class DangerCan : MonoBehaviour
 										if (explodeList [i].layer == LayerCtrl.zombieBodyLayerIndex) {
 												ZombieControl zc = explodeList [i].GetComponent<ZombieControl> ();
 												if (zc != null) {
-														explodeDir = (Vector2)(explodeList [i].transform.position - transform.position);
+														explodeDir = explodeList [i].transform.position - transform.position;
 														// Zombies are knocked away to the side of the can
 														// they stand on.
 														if (explodeDir.x < 0)
 																zc.Explode (-1);
 														else
-																zc.GetComponent<ZombieControl> ().Explode (1);
+																zc.Explode (1);
 												}
 										}
 				
@@ -173,12 +173,12 @@ public class DangerCan : MonoBehaviour
 
 						if (explodeId < explodeList.Count) {
 								int i = explodeId;
-								if ((bool)explodeList [i]) {
+								if (explodeList [i]) {
 
 										if (explodeList [i].layer == LayerCtrl.boxLayerIndex) {
 												BoxControl boxcrol = explodeList [i].GetComponent<BoxControl> ();
 												if (boxcrol != null) {
-														explodeDir = (Vector2)(explodeList [i].transform.position - transform.position);
+														explodeDir = explodeList [i].transform.position - transform.position;
 														boxcrol.Explode (explodeDir, Mathf.Max (0f, (18f - explodeDir.magnitude) * 2f));
 												} else {
 														DangerCan dc = explodeList [i].GetComponent<DangerCan> ();
@@ -190,11 +190,11 @@ public class DangerCan : MonoBehaviour
 										if (explodeList [i].layer == LayerCtrl.zombieBodyLayerIndex) {
 												ZombieControl zc = explodeList [i].GetComponent<ZombieControl> ();
 												if (zc != null) {
-														explodeDir = (Vector2)(explodeList [i].transform.position - transform.position);
+														explodeDir = explodeList [i].transform.position - transform.position;
 														if (explodeDir.x < 0)
 																zc.Explode (-1);
 														else {
-																zc.GetComponent<ZombieControl> ().Explode (1);
+																zc.Explode (1);
 														}
 												}
 										}
@@ -217,9 +217,8 @@ public class DangerCan : MonoBehaviour
 
 		void OnCollisionEnter2D (Collision2D coll)
 		{
-				Vector3 relativeVelocityValue = coll.relativeVelocity;
 				// Hard hits above speed 10 set it off, except against layer 11.
-				if (relativeVelocityValue.magnitude > 10 && coll.collider.gameObject.layer != 11)
+				if (coll.relativeVelocity.magnitude > 10 && coll.collider.gameObject.layer != 11)
 						StartExpoled ();
 
 				// Hitting a box stops the rolling push for good.

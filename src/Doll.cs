@@ -173,47 +173,46 @@ public class Doll:MonoBehaviour
 		/// </summary>
 		public void InitBody (GameObject[] list,float mass,bool isReversal=false)
 		{
-				GameObject[] _list = list;
 				PhysicsMaterial2D startM=new PhysicsMaterial2D();
 				startM.friction=0.1f;
 				startM.bounciness=0;
 
-				for (int i=0; i<_list.Length; i++) {
+				for (int i=0; i<list.Length; i++) {
 
 						bodyList [i].rigidbody2D.mass = mass;
-						bodyList [i].GetComponent<JointCtrl> ().sprite.SetSprite (_list [i].GetComponent<SpritData> ().sprite.spriteId);
-						bodyList [i].GetComponent<JointCtrl> ().sprite.scale = _list [i].GetComponent<SpritData> ().sprite.scale;
-						bodyList [i].GetComponent<JointCtrl> ().sprite.gameObject.transform.localRotation = _list [i].GetComponent<SpritData> ().sprite.gameObject.transform.localRotation;
-						bodyList [i].GetComponent<JointCtrl> ().sprite.gameObject.transform.localPosition = _list [i].GetComponent<SpritData> ().sprite.gameObject.transform.localPosition;
-						bodyList [i].GetComponent<JointCtrl> ().sprite.gameObject.transform.localScale = _list [i].GetComponent<SpritData> ().sprite.gameObject.transform.localScale;
-						bodyList [i].GetComponent<JointCtrl> ().sprite.renderer.sortingLayerName = _list [i].GetComponent<SpritData> ().sprite.renderer.sortingLayerName;
-						bodyList [i].GetComponent<JointCtrl> ().sprite.renderer.sortingOrder = _list [i].GetComponent<SpritData> ().sprite.renderer.sortingOrder;
+						bodyList [i].GetComponent<JointCtrl> ().sprite.SetSprite (list [i].GetComponent<SpritData> ().sprite.spriteId);
+						bodyList [i].GetComponent<JointCtrl> ().sprite.scale = list [i].GetComponent<SpritData> ().sprite.scale;
+						bodyList [i].GetComponent<JointCtrl> ().sprite.gameObject.transform.localRotation = list [i].GetComponent<SpritData> ().sprite.gameObject.transform.localRotation;
+						bodyList [i].GetComponent<JointCtrl> ().sprite.gameObject.transform.localPosition = list [i].GetComponent<SpritData> ().sprite.gameObject.transform.localPosition;
+						bodyList [i].GetComponent<JointCtrl> ().sprite.gameObject.transform.localScale = list [i].GetComponent<SpritData> ().sprite.gameObject.transform.localScale;
+						bodyList [i].GetComponent<JointCtrl> ().sprite.renderer.sortingLayerName = list [i].GetComponent<SpritData> ().sprite.renderer.sortingLayerName;
+						bodyList [i].GetComponent<JointCtrl> ().sprite.renderer.sortingOrder = list [i].GetComponent<SpritData> ().sprite.renderer.sortingOrder;
 
 						// The root part has no parent hinge anchor to copy.
-						if (_list [i].name != "root") {
-								bodyList [i].GetComponent<HingeJoint2D> ().connectedAnchor = new Vector2 (_list [i].transform.localPosition.x, _list [i].transform.localPosition.y);
+						if (list [i].name != "root") {
+								bodyList [i].GetComponent<HingeJoint2D> ().connectedAnchor = new Vector2 (list [i].transform.localPosition.x, list [i].transform.localPosition.y);
 
 						}
 
-						if ((bool)_list [i].GetComponent<SpritData> ()) {
-								if (_list [i].GetComponent<SpritData> ().type == SpritData.Polygon) {
+						if (list [i].GetComponent<SpritData> ()) {
+								if (list [i].GetComponent<SpritData> ().type == SpritData.Polygon) {
 										bodyList [i].AddComponent<PolygonCollider2D> ();
-										bodyList [i].GetComponent<PolygonCollider2D> ().SetPath (0, _list [i].GetComponent<SpritData> ().poly.points);
+										bodyList [i].GetComponent<PolygonCollider2D> ().SetPath (0, list [i].GetComponent<SpritData> ().poly.points);
 								}
 								
-								if (_list [i].GetComponent<SpritData> ().type == SpritData.Box) {
+								if (list [i].GetComponent<SpritData> ().type == SpritData.Box) {
 										bodyList [i].AddComponent<BoxCollider2D> ();
 										
-										bodyList [i].GetComponent<BoxCollider2D> ().center = _list [i].GetComponent<SpritData> ().box.center;
-										bodyList [i].GetComponent<BoxCollider2D> ().size = _list [i].GetComponent<SpritData> ().box.size;
+										bodyList [i].GetComponent<BoxCollider2D> ().center = list [i].GetComponent<SpritData> ().box.center;
+										bodyList [i].GetComponent<BoxCollider2D> ().size = list [i].GetComponent<SpritData> ().box.size;
 										
 								}
 								
-								if (_list [i].GetComponent<SpritData> ().type == SpritData.Circle) {
+								if (list [i].GetComponent<SpritData> ().type == SpritData.Circle) {
 										bodyList [i].AddComponent<CircleCollider2D> ();
 										
-										bodyList [i].GetComponent<CircleCollider2D> ().center = _list [i].GetComponent<SpritData> ().circle.center;
-										bodyList [i].GetComponent<CircleCollider2D> ().radius = _list [i].GetComponent<SpritData> ().circle.radius;
+										bodyList [i].GetComponent<CircleCollider2D> ().center = list [i].GetComponent<SpritData> ().circle.center;
+										bodyList [i].GetComponent<CircleCollider2D> ().radius = list [i].GetComponent<SpritData> ().circle.radius;
 										
 								}
 								
@@ -231,12 +230,12 @@ public class Doll:MonoBehaviour
 						// Mirrored dolls flip x scale, so hinge limits are negated and swapped,
 						// e.g. (-30, 60) becomes (-60, 30).
 						if (isReversal) {
-								bodyList [i].transform.localScale = new Vector3 (-_list [i].transform.localScale.x, _list [i].transform.localScale.y, _list [i].transform.localScale.z);
+								bodyList [i].transform.localScale = new Vector3 (-list [i].transform.localScale.x, list [i].transform.localScale.y, list [i].transform.localScale.z);
 
 								bodyList [i].collider2D.sharedMaterial = startM;
 								bodyList [i].collider2D.enabled = false;
 								bodyList [i].collider2D.enabled = true;
-								if ((bool)bodyList [i].GetComponent<HingeJoint2D> ()) {
+								if (bodyList [i].GetComponent<HingeJoint2D> ()) {
 										JointAngleLimits2D reversalLimits;
 										reversalLimits = new JointAngleLimits2D ();
 
@@ -261,10 +260,9 @@ public class Doll:MonoBehaviour
 				isUse = true;
 
 
-				GameObject[] _list = list;
-				for (int i=0; i<_list.Length; i++) {
+				for (int i=0; i<list.Length; i++) {
 
-						bodyList [i].transform.position = _list [i].transform.position;
+						bodyList [i].transform.position = list [i].transform.position;
 						bodyList [i].rigidbody2D.mass = mass;
 
 				}

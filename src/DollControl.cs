@@ -178,21 +178,20 @@ public class DollControl : MonoBehaviour
 
 			isUse = true;
 
-				GameObject[] _list = list;
 				PhysicMaterial startM=new PhysicMaterial();
 				startM.staticFriction=0.1f;
 				startM.dynamicFriction=0.1f;
 				startM.bounciness=0;
 
 				// list and bodyList are matched by index; list must not be longer than bodyList.
-				for (int i=0; i<_list.Length; i++) {
+				for (int i=0; i<list.Length; i++) {
 
 				bodyList [i].rigidbody.isKinematic=false;
 						bodyList [i].rigidbody.mass = mass;
 
-					bodyList [i].transform.localScale= _list[i].transform.localScale;
-					bodyList [i].transform.position= _list[i].transform.position;
-					bodyList [i].transform.rotation= _list[i].transform.rotation;
+					bodyList [i].transform.localScale= list[i].transform.localScale;
+					bodyList [i].transform.position= list[i].transform.position;
+					bodyList [i].transform.rotation= list[i].transform.rotation;
 
 				if (isReversal) {
 
@@ -209,15 +208,14 @@ public class DollControl : MonoBehaviour
 		{
 				isUse = true;
 
-				GameObject[] _list = list;
 
-				for (int i=0; i<_list.Length; i++) {
+				for (int i=0; i<list.Length; i++) {
 					bodyList [i].rigidbody.isKinematic=false;
 					bodyList [i].rigidbody.mass = mass;
-					bodyList [i].transform.localScale= _list[i].transform.localScale;
-					bodyList [i].transform.position= _list[i].transform.position;
-					bodyList[i].renderer.sortingLayerName = _list[i].renderer.sortingLayerName;
-					bodyList [i].renderer.sortingOrder = _list [i].renderer.sortingOrder;
+					bodyList [i].transform.localScale= list[i].transform.localScale;
+					bodyList [i].transform.position= list[i].transform.position;
+					bodyList[i].renderer.sortingLayerName = list[i].renderer.sortingLayerName;
+					bodyList [i].renderer.sortingOrder = list [i].renderer.sortingOrder;
 
 				}
 

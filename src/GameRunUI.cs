@@ -327,7 +327,7 @@ public class GameRunUI : MonoBehaviour {
 		if(car.boosCanUse){
 			// The mask rotates from boosterRotationbegin by the fraction of boost used, times
 			// boosterRotationLimit.
-			boostMask.localRotation = Quaternion.Euler(0,0,boosterRotationbegin-(float)car.boostTime/car.maxBooster*boosterRotationLimit);
+			boostMask.localRotation = Quaternion.Euler(0,0,boosterRotationbegin-car.boostTime/car.maxBooster*boosterRotationLimit);
 			// -0.1 marks "already reported", so "Out of boost" is queued only once.
 			if(car.boostTime<0 && car.boostTime!=-0.1f){
 				car.boostTime=-0.1f;

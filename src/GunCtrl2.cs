@@ -17,7 +17,6 @@ public class GunCtrl2 : MonoBehaviour {
 	Vector3 oldPosition;
 	void Start () {
 		car=this.transform.parent.gameObject.GetComponent<CarCtrl>();
-		car=this.transform.parent.gameObject.GetComponent<CarCtrl>();
 		this.transform.parent=car.transform.parent;
 		oldPosition=loadTran.localPosition;
 		// A near-instant yoyo tween to the firing pose and back at start.

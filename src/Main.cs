@@ -200,7 +200,7 @@ public class Main : MonoBehaviour
 	{
 		if(isSoundOn)	
 		{
-			AudioObject audio = AudioController.Play(maudioid);
+			AudioController.Play(maudioid);
 		}
 	}
 	public  void StopSoundEffect(string maudioid)

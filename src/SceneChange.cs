@@ -153,7 +153,7 @@ public class SceneChange : MonoBehaviour
 		Color originColor = loadingTileSprite.color;
 		originColor.a = 0;
 		
-		HOTween.To(loadingTileSprite,0.5f,new TweenParms().Prop("dimensions",dimensionsLimit).Prop("color",originColor));
+		HOTween.To(loadingTileSprite,time,new TweenParms().Prop("dimensions",dimensionsLimit).Prop("color",originColor));
 		
 		HOTween.To(GetComponent<tk2dSlicedSprite>(),time,new TweenParms().Prop("color",darkColor).OnComplete(Step2));
 	}

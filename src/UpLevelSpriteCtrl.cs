@@ -84,10 +84,10 @@ public class UpLevelSpriteCtrl : MonoBehaviour {
 	/// </summary>
 	public Color ReturnColor(int r,int g,int b,int a)
 	{
-		float red = ((float)r)/255.0f;
-		float green = ((float)g)/255.0f;
-		float blue = ((float)b)/255.0f;
-		float alpha = ((float)a)/255.0f;
+		float red = r/255.0f;
+		float green = g/255.0f;
+		float blue = b/255.0f;
+		float alpha = a/255.0f;
 		return new Color(red,green,blue,alpha);
 	}
 

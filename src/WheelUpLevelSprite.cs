@@ -22,9 +22,9 @@ public class WheelUpLevelSprite : UpLevelSpriteCtrl {
     {
         if (Main.GetSingle().mode == Main.STORY)
         {
-            if (!cardata.wheelLevelUnlock[(int)0])
+            if (!cardata.wheelLevelUnlock[0])
             {
-                if (Main.GetSingle().money >= cardata.wheelLevelMoney[(int)0])
+                if (Main.GetSingle().money >= cardata.wheelLevelMoney[0])
                 {
                     Main.GetSingle().money -= cardata.wheelLevelMoney[0];
                     cardata.nowwheelLevel = 0;
@@ -79,9 +79,9 @@ public class WheelUpLevelSprite : UpLevelSpriteCtrl {
     {
         if (Main.GetSingle().mode == Main.STORY)
         {
-            if (!cardata.wheelLevelUnlock[(int)1])
+            if (!cardata.wheelLevelUnlock[1])
             {
-                if (Main.GetSingle().money >= cardata.wheelLevelMoney[(int)1])
+                if (Main.GetSingle().money >= cardata.wheelLevelMoney[1])
                 {
                     Main.GetSingle().money -= cardata.wheelLevelMoney[1];
                     cardata.nowwheelLevel = 1;
@@ -124,15 +124,15 @@ public class WheelUpLevelSprite : UpLevelSpriteCtrl {
     {
         if (Main.GetSingle().mode == Main.STORY)
         {
-            if (!cardata.wheelLevelUnlock[(int)2])
+            if (!cardata.wheelLevelUnlock[2])
             {
                 // Level 2 can only be bought in story mode once level 1 is unlocked; otherwise the
                 // tap does nothing and Fresh is skipped.
-                if (!cardata.wheelLevelUnlock[(int)1])
+                if (!cardata.wheelLevelUnlock[1])
                 {
                     return;
                 }
-                if (Main.GetSingle().money >= cardata.wheelLevelMoney[(int)2])
+                if (Main.GetSingle().money >= cardata.wheelLevelMoney[2])
                 {
                     Main.GetSingle().money -= cardata.wheelLevelMoney[2];
                     cardata.nowwheelLevel = 2;
@@ -208,7 +208,6 @@ public class WheelUpLevelSprite : UpLevelSpriteCtrl {
         // cardata is assigned here, so Fresh must run before any tap handler reads it.
         cardata = Main.GetSingle().carselect.cars[Main.GetSingle().carselect.nowIndex].cardata;
 
-        CarSelectSprite car = Main.GetSingle().carselect.cars[Main.GetSingle().carselect.nowIndex];
         // The price shown is for the next level; at the last index of wheelLevelUnlock the label
         // reads "Maxed out" instead.
         if (cardata.nowwheelLevel < cardata.wheelLevelUnlock.Length - 1)

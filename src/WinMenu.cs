@@ -167,7 +167,7 @@ public class WinMenu : MonoBehaviour {
         {
             // nowdistance is tweened from 0 to distan, so the readout counts up toward the full
             // metre value.
-            distanceText.Text = Main.ReturnMoneytxt((int)(nowdistance  * (float)levelLength)) + " m";
+            distanceText.Text = Main.ReturnMoneytxt((int)(nowdistance  * levelLength)) + " m";
             monstersKillText.Text = Main.ReturnMoneytxt(monsterKill);
             totalCashText.Text = Main.ReturnMoneytxt((int)(nowdistance * Main.GetSingle().gameRunctrl.distancdMoney[Main.GetSingle().nowLevel]+ monsterKill * 20));
             totalScoreTextMesh.Text = score.ToString();
